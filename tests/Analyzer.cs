@@ -12,6 +12,16 @@ namespace BELVEVEX.Instruments.Tests
 	{
 		public static NetworkAnalyzer Open() => new NetworkAnalyzer("PXI1Slot2", false, true, "Simulate=true");
 
+		/// <summary>S21 on the trace over 1 to 3 GHz: the resonator peaks at 2 GHz with 20 log 0.9 dB.</summary>
+		public static NetworkAnalyzer OpenS21(string trace, int points)
+		{
+			var na = Open();
+			na.Ok(na.ConfigureSweep("Channel1", points, Constants.SweepTypeLinFrequency));
+			na.Ok(na.ConfigureFrequencyStartStop("Channel1", 1e9, 3e9));
+			na.Ok(na.MeasurementSetParameter(trace, Constants.MeasurementTypeSParam, 2, 1));
+			return na;
+		}
+
 		public static void Ok(this NetworkAnalyzer na, int status)
 		{
 			if (status == 0) return;

@@ -9,16 +9,6 @@ namespace BELVEVEX.Instruments.Tests
 	{
 		private const string Trace = "Channel1:Measurement2";
 
-		/// <summary>S21 on Channel1:Measurement2 over 1 to 3 GHz in the given number of points.</summary>
-		private static NetworkAnalyzer OpenS21(int points)
-		{
-			var na = Analyzer.Open();
-			na.Ok(na.ConfigureSweep("Channel1", points, Constants.SweepTypeLinFrequency));
-			na.Ok(na.ConfigureFrequencyStartStop("Channel1", 1e9, 3e9));
-			na.Ok(na.MeasurementSetParameter(Trace, Constants.MeasurementTypeSParam, 2, 1));
-			return na;
-		}
-
 		private static (double[] First, double[] Second) Formatted(NetworkAnalyzer na, int format, int points)
 		{
 			var first = new double[points];
@@ -32,7 +22,7 @@ namespace BELVEVEX.Instruments.Tests
 		[Fact]
 		public void J7_MeasurementParameterAndScale()
 		{
-			using var na = OpenS21(201);
+			using var na = Analyzer.OpenS21(Trace, 201);
 			na.Ok(na.MeasurementGetParameter(Trace, out int type, out int receiver, out int source));
 			Assert.Equal((Constants.MeasurementTypeSParam, 2, 1), (type, receiver, source));
 			Assert.Contains("must be 1..4", na.Fails(na.MeasurementSetParameter(Trace, Constants.MeasurementTypeSParam, 5, 1)));
@@ -55,7 +45,7 @@ namespace BELVEVEX.Instruments.Tests
 		[Fact]
 		public void J8_FormatsFollowTheComplexData()
 		{
-			using var na = OpenS21(5);
+			using var na = Analyzer.OpenS21(Trace, 5);
 			var x = new double[5];
 			var re = new double[5];
 			var im = new double[5];
@@ -90,7 +80,7 @@ namespace BELVEVEX.Instruments.Tests
 		[Fact]
 		public void J8_MemoryFunctionsAndHold()
 		{
-			using var na = OpenS21(201);
+			using var na = Analyzer.OpenS21(Trace, 201);
 			var re = new double[201];
 			var im = new double[201];
 			Assert.Contains("No memory data", na.Fails(na.MeasurementFetchMemoryFormatted(Trace, re, out _, im, out _)));
