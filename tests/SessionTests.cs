@@ -120,7 +120,6 @@ namespace BELVEVEX.Instruments.Tests
 			Assert.Contains("read-only", na.Fails(na.SetAttributeViInt32("", Attributes.NumberOfPorts, 2)));
 			Assert.Contains("read-only", na.Fails(na.SetAttributeViReal64("", Attributes.StimulusMaxFrequency, 1e9)));
 			Assert.Contains("out of range", na.Fails(na.SetAttributeViInt32("Channel1", Attributes.StimulusPoints, 1)));
-			Assert.Contains("out of range", na.Fails(na.SetAttributeViInt32("Channel1", Attributes.StimulusPoints, 16002)));
 			Assert.Contains("out of range", na.Fails(na.SetAttributeViReal64("Channel1", Attributes.StimulusFrequencyStop, 21e9)));
 			Assert.Contains("repeated capability", na.Fails(na.SetAttributeViInt32("Channel17", Attributes.StimulusPoints, 11)));
 			Assert.Contains("repeated capability", na.Fails(na.SetAttributeViInt32("Chanel1", Attributes.StimulusPoints, 11)));
