@@ -439,7 +439,6 @@ struct Pending { int type; std::vector<int> ports; std::vector<Standard> standar
 struct Session {
 	std::string resource;
 	int chassis = 0, slot = 0;
-	bool simulate = false, visible = false, locked = false;
 	Store store;
 	Store registers[4];
 	bool registerUsed[4] = {};
@@ -704,8 +703,9 @@ void resetKit(Session& s, int kit)
 	const char* labels[] = { "Open", "Short", "Load", "Thru" };
 	for (int n = 1; n <= 4; ++n) {
 		setI(s, A::CalkitStandardType, K(0, 0, 0, 0, n, kit), n - 1);
-		s.store[{ A::CalkitStandardLabel, K(0, 0, 0, 0, n, kit) }].type = 's';
-		s.store[{ A::CalkitStandardLabel, K(0, 0, 0, 0, n, kit) }].s = labels[n - 1];
+		Value& label = s.store[{ A::CalkitStandardLabel, K(0, 0, 0, 0, n, kit) }];
+		label.type = 's';
+		label.s = labels[n - 1];
 	}
 }
 
@@ -780,6 +780,7 @@ void sweep(Session& s, int ch, Sweep& w)
 	bool power = getI(s, A::StimulusSweepType, K(ch)) == SweepPower;
 	bool rf = getI(s, A::StimulusOutputPowerRfout, K()) != 0;
 	bool corrected = getI(s, A::CalibrationCorrection, K(ch)) != 0;
+	double output = getD(s, A::StimulusOutputPower, K(ch));
 	for (int m = 1; m <= kTraces; ++m) {
 		int type = getI(s, MeasType, K(ch, m)), rx = getI(s, MeasReceiver, K(ch, m)), tx = getI(s, MeasSource, K(ch, m));
 		const Trace* factor = nullptr;
@@ -789,7 +790,7 @@ void sweep(Session& s, int ch, Sweep& w)
 		w.d[m].assign(w.x.size(), 0);
 		for (size_t i = 0; i < w.x.size(); ++i) {
 			Cplx v = model(s, ch, rx, tx, w.f[i]);
-			double wave = rf ? std::pow(10, (power ? w.x[i] : getD(s, A::StimulusOutputPower, K(ch))) / 20) : 0;
+			double wave = rf ? std::pow(10, (power ? w.x[i] : output) / 20) : 0;
 			if (type == TypeAbsoluteT) v *= wave;
 			else if (type == TypeAbsoluteR) v = rx == tx ? wave : 0;
 			else if (type != TypeSParam) v = 0;
@@ -808,17 +809,24 @@ Sweep& acquire(Session& s, int ch, bool fresh)
 	return s.sweeps[ch];
 }
 
+// Phases in radians with the 2 pi jumps between neighbours taken out.
+std::vector<double> unwrapped(const std::vector<Cplx>& d)
+{
+	std::vector<double> phase(d.size());
+	for (size_t i = 0; i < d.size(); ++i) {
+		phase[i] = std::arg(d[i]);
+		while (i > 0 && phase[i] - phase[i - 1] > kPi) phase[i] -= 2 * kPi;
+		while (i > 0 && phase[i] - phase[i - 1] < -kPi) phase[i] += 2 * kPi;
+	}
+	return phase;
+}
+
 void format(const std::vector<Cplx>& d, const std::vector<double>& f, int fmt, std::vector<double>& a, std::vector<double>& b)
 {
 	size_t n = d.size();
 	a.assign(n, 0);
 	b.assign(n, 0);
-	std::vector<double> phase(n);
-	for (size_t i = 0; i < n; ++i) {
-		phase[i] = std::arg(d[i]);
-		while (i > 0 && phase[i] - phase[i - 1] > kPi) phase[i] -= 2 * kPi;
-		while (i > 0 && phase[i] - phase[i - 1] < -kPi) phase[i] += 2 * kPi;
-	}
+	std::vector<double> phase = unwrapped(d);
 	for (size_t i = 0; i < n; ++i) {
 		double mag = std::abs(d[i]), db = 20 * std::log10(mag), deg = std::arg(d[i]) * 180 / kPi;
 		Cplx z = 50.0 * (1.0 + d[i]) / (1.0 - d[i]);
@@ -1107,6 +1115,11 @@ std::vector<Peak> peaks(const std::vector<double>& y, const std::vector<size_t>&
 	return found;
 }
 
+const Peak& strongest(const std::vector<Peak>& found)
+{
+	return *std::max_element(found.begin(), found.end(), [](const Peak& a, const Peak& b) { return a.excursion < b.excursion; });
+}
+
 // Stimulus values where the trace crosses a level (transition 0 rising, 1 falling, 2 both).
 std::vector<double> crossings(const std::vector<double>& x, const std::vector<double>& y, const std::vector<size_t>& idx,
 	double level, int transition)
@@ -1178,7 +1191,8 @@ RippleResult rippleTest(Session& s, int ch, int m)
 	for (size_t k = 0; k < rows.size(); ++k) {
 		if ((int)rows[k][0] != RippleOn) continue;
 		std::vector<size_t> idx = within(t.x, true, rows[k][1], rows[k][2]);
-		double ripple = idx.empty() ? 0 : stats(t.a, idx).max - stats(t.a, idx).min;
+		Stats band = idx.empty() ? Stats() : stats(t.a, idx);
+		double ripple = band.max - band.min;
 		r.band.push_back((int)k + 1);
 		r.pass.push_back(ripple <= rows[k][3]);
 		r.value.push_back(getI(s, A::AnalysisRippleValueType, K(ch, m)) == RippleMargin ? rows[k][3] - ripple : ripple);
@@ -1351,10 +1365,13 @@ template <class T> int32_t column(const Table& t, size_t col, int32_t size, T* o
 	return fill(values, size, out);
 }
 
-template <class... P> void columnsOut(const Table& t, int32_t size, P*... out)
+// Each column of a table into its buffer; the count of rows given.
+template <class... P> int32_t columnsOut(const Table& t, int32_t size, P*... out)
 {
 	size_t col = 0;
-	(column(t, col++, size, out), ...);
+	int32_t n = 0;
+	((n = column(t, col++, size, out)), ...);
+	return n;
 }
 
 void split(const std::vector<Cplx>& d, std::vector<double>& re, std::vector<double>& im)
@@ -1397,11 +1414,8 @@ API ElleVik_InitWithOptions(const char* resourceName, uint16_t idQuery, uint16_t
 		if (eq == std::string::npos) return fail(nullptr, InvalidOption, "'" + trim(option) + "' is not Name=Value");
 		std::string name = trim(option.substr(0, eq)), value = trim(option.substr(eq + 1));
 		for (char& ch : value) ch = (char)tolower(ch);
-		bool on = value == "true" || value == "1";
-		if ((name == "Simulate" || name == "Visible") && !on && value != "false" && value != "0")
+		if ((name == "Simulate" || name == "Visible") && value != "true" && value != "1" && value != "false" && value != "0")
 			return fail(nullptr, InvalidOption, name + " must be true or false, not '" + value + "'");
-		if (name == "Simulate") s.simulate = on;
-		if (name == "Visible") s.visible = on;
 	}
 	(void)idQuery;	// the simulated analyzer is always the one asked for
 	(void)reset;	// a new session starts from the defaults in any case
@@ -1461,7 +1475,6 @@ API ElleVik_Disable(intptr_t vi)
 API ElleVik_LockSession(intptr_t vi, uint16_t* callerHasLock)
 {
 	SESSION(vi);
-	s->locked = true;
 	*callerHasLock = 1;
 	return Success;
 }
@@ -1469,7 +1482,6 @@ API ElleVik_LockSession(intptr_t vi, uint16_t* callerHasLock)
 API ElleVik_UnlockSession(intptr_t vi, uint16_t* callerHasLock)
 {
 	SESSION(vi);
-	s->locked = false;
 	*callerHasLock = 0;
 	return Success;
 }
@@ -1617,6 +1629,15 @@ API ElleVik_GetAttributeName(int32_t attributeID, int32_t bufferSize, char* valu
 
 // ---- Sweep settings ----
 
+static Status configureSpan(Session& s, const char* rc, int group, double a, double b, bool centerSpan)
+{
+	Cap c;
+	TRY(parseCap(&s, rc, c));
+	Key k;
+	TRY(keyFor(s, kSpans[group].start, c, k));
+	return centerSpan ? setRange(s, k, kSpans[group], a - b / 2, a + b / 2) : setRange(s, k, kSpans[group], a, b);
+}
+
 API ElleVik_ConfigureSweep(intptr_t vi, const char* rc, int32_t numberOfPoints, int32_t sweepMode)
 {
 	SESSION(vi);
@@ -1626,10 +1647,8 @@ API ElleVik_ConfigureSweep(intptr_t vi, const char* rc, int32_t numberOfPoints, 
 
 static Status configureSpan(intptr_t vi, const char* rc, int group, double a, double b, bool centerSpan)
 {
-	SESSION_CAP(vi, rc);
-	Key k;
-	TRY(keyFor(*s, kSpans[group].start, c, k));
-	return centerSpan ? setRange(*s, k, kSpans[group], a - b / 2, a + b / 2) : setRange(*s, k, kSpans[group], a, b);
+	SESSION(vi);
+	return configureSpan(*s, rc, group, a, b, centerSpan);
 }
 
 API ElleVik_ConfigureFrequencyStartStop(intptr_t vi, const char* rc, double startFrequency, double stopFrequency)
@@ -1912,7 +1931,7 @@ API ElleVik_FunctionExecute(intptr_t vi, const char* rc)
 	case 4: add(st.min, t.x[st.imin]); break;
 	case 5: {
 		if (found.empty()) return fail(s, NoMatch, "no peak");
-		size_t i = std::max_element(found.begin(), found.end(), [](const Peak& a, const Peak& b) { return a.excursion < b.excursion; })->i;
+		size_t i = strongest(found).i;
 		add(t.a[i], t.x[i]);
 		break;
 	}
@@ -2114,8 +2133,7 @@ API ElleVik_GetCalStandardS1PData(intptr_t vi, const char* rc, int32_t anyBuffer
 	Key k;
 	TRY(keyFor(*s, A::CalkitStandardType, c, k));
 	Table t = getT(*s, StandardS1P, k);
-	*returnSize = column(t, 0, anyBuffersSize, stimulusValues);
-	columnsOut(t, anyBuffersSize, stimulusValues, realS11Values, imageS11Values);
+	*returnSize = columnsOut(t, anyBuffersSize, stimulusValues, realS11Values, imageS11Values);
 	return Success;
 }
 
@@ -2139,8 +2157,7 @@ API ElleVik_GetCalStandardS2PData(intptr_t vi, const char* rc, int32_t anyBuffer
 	Key k;
 	TRY(keyFor(*s, A::CalkitStandardType, c, k));
 	Table t = getT(*s, StandardS2P, k);
-	*returnSize = column(t, 0, anyBuffersSize, stimulusValues);
-	columnsOut(t, anyBuffersSize, stimulusValues, realS11Values, imageS11Values, realS21Values, imageS21Values,
+	*returnSize = columnsOut(t, anyBuffersSize, stimulusValues, realS11Values, imageS11Values, realS21Values, imageS21Values,
 		realS12Values, imageS12Values, realS22Values, imageS22Values);
 	return Success;
 }
@@ -2231,8 +2248,7 @@ API ElleVik_GetPowerLossCompensationTable(intptr_t vi, const char* rc, int32_t a
 {
 	SESSION_CAP(vi, rc);
 	Table t = getT(*s, LossTable, K(c.channel()));
-	*returnSize = column(t, 0, anyBuffersSize, frequencyValues);
-	columnsOut(t, anyBuffersSize, frequencyValues, lossValues);
+	*returnSize = columnsOut(t, anyBuffersSize, frequencyValues, lossValues);
 	return Success;
 }
 
@@ -2306,13 +2322,13 @@ static Status measurePortExtension(intptr_t vi, const char* rc, double ideal)
 		for (size_t j = i > 0 ? i - 1 : i; j <= i + 1 && j < w.x.size(); ++j) idx.push_back(j);
 	} else return fail(s, OutOfRange, "AutoPortExtensionMethod " + std::to_string(method));
 	if (idx.size() < 2) return fail(s, OutOfRange, "the span holds fewer than 2 points");
-	std::vector<double> omega, phase;
+	std::vector<double> omega;
+	std::vector<Cplx> reflection;
 	for (size_t i : idx) {
 		omega.push_back(2 * kPi * w.f[i]);
-		phase.push_back(std::arg(model(*s, ch, port, port, w.f[i]) / ideal));
-		while (phase.size() > 1 && phase.back() - phase[phase.size() - 2] > kPi) phase.back() -= 2 * kPi;
-		while (phase.size() > 1 && phase.back() - phase[phase.size() - 2] < -kPi) phase.back() += 2 * kPi;
+		reflection.push_back(model(*s, ch, port, port, w.f[i]) / ideal);
 	}
+	std::vector<double> phase = unwrapped(reflection);
 	double mo = 0, mp = 0, sxy = 0, sxx = 0;
 	for (size_t i = 0; i < omega.size(); ++i) mo += omega[i] / omega.size(), mp += phase[i] / omega.size();
 	for (size_t i = 0; i < omega.size(); ++i) sxy += (omega[i] - mo) * (phase[i] - mp), sxx += (omega[i] - mo) * (omega[i] - mo);
@@ -2400,7 +2416,7 @@ API ElleVik_MarkerFunctionExecute(intptr_t vi, const char* rc)
 	} else if (type == SearchPeak || type == SearchPeakLeft || type == SearchPeakRight) {
 		std::vector<Peak> list = peaks(t.a, idx, getI(*s, A::MarkerSearchPeakPolarity, k), getD(*s, A::MarkerSearchPeakExcursion, k));
 		if (type == SearchPeak && !list.empty())
-			list = { *std::max_element(list.begin(), list.end(), [](const Peak& a, const Peak& b) { return a.excursion < b.excursion; }) };
+			list = { strongest(list) };
 		for (const Peak& p : list) found.push_back(t.x[p.i]);
 	} else if (type == SearchTarget || type == SearchTargetLeft || type == SearchTargetRight)
 		found = crossings(t.x, t.a, idx, getD(*s, A::MarkerSearchTargetValue, k), getI(*s, A::MarkerSearchTargetTransition, k));
@@ -2566,12 +2582,9 @@ API ElleVik_TimeDomainSetFrequencyLowPass(intptr_t vi, const char* rc)
 
 static Status configureGating(intptr_t vi, const char* rc, double a, double b, int32_t type, bool centerSpan)
 {
-	{
-		SESSION_CAP(vi, rc);
-		if (type < 0 || type > 1) return fail(s, OutOfRange, "gating type " + std::to_string(type));
-	}
-	TRY(configureSpan(vi, rc, 3, a, b, centerSpan));
 	SESSION(vi);
+	if (type < 0 || type > 1) return fail(s, OutOfRange, "gating type " + std::to_string(type));
+	TRY(configureSpan(*s, rc, 3, a, b, centerSpan));
 	return setAttribute(*s, rc, A::TimeDomainGatingType, make('i', type));
 }
 
@@ -2862,19 +2875,9 @@ API ElleVik_TestBeepComplete(intptr_t vi) { SESSION(vi); return Success; }
 
 API ElleVik_TestBeepWarning(intptr_t vi) { SESSION(vi); return Success; }
 
-API ElleVik_SystemShow(intptr_t vi)
-{
-	SESSION(vi);
-	s->visible = true;
-	return Success;
-}
+API ElleVik_SystemShow(intptr_t vi) { SESSION(vi); return Success; }
 
-API ElleVik_SystemHide(intptr_t vi)
-{
-	SESSION(vi);
-	s->visible = false;
-	return Success;
-}
+API ElleVik_SystemHide(intptr_t vi) { SESSION(vi); return Success; }
 
 // A blank placeholder image: a 1 x 1 white bitmap.
 API ElleVik_SaveImage(intptr_t vi, const char* fileName)
