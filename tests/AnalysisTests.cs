@@ -29,6 +29,11 @@ namespace BELVEVEX.Instruments.Tests
 			na.Ok(na.GetMarkerValue(Marker1, out double value, out double second));
 			Assert.Equal(20 * Math.Log10(0.9), value, 12);
 			Assert.Equal(0, second);
+			na.Ok(na.SetAttributeViBoolean(Trace, Attributes.MarkerPropertiesDiscrete, true));
+			na.Ok(na.SetAttributeViReal64(Marker1, Attributes.MarkerStimulus, 2.004e9));
+			na.Ok(na.GetMarkerValue(Marker1, out double discrete, out _));
+			Assert.Equal(value, discrete);
+			na.Ok(na.SetAttributeViReal64(Marker1, Attributes.MarkerStimulus, 2e9));
 
 			Assert.Equal(1e9, Search(na, Constants.MarkerSearchTypeMinimum));
 			Assert.Equal(2e9, Search(na, Constants.MarkerSearchTypePeakRight));
@@ -182,6 +187,9 @@ namespace BELVEVEX.Instruments.Tests
 			Assert.Equal((2, 1, 3), (count, bands[0], bands[1]));
 			Assert.Equal((5.2049, 23.5411), (Math.Round(ripple[0], 4), Math.Round(ripple[1], 4)));
 			Assert.Equal(new[] { 1, 0, 0 }, results);
+			na.Ok(na.SetAttributeViInt32(Trace, Attributes.AnalysisRippleValueType, Constants.AnalysisRippleValueMargin));
+			na.Ok(na.GetRippleLimitTestReport(Trace, out count, bands, ripple, results));
+			Assert.Equal((0.7951, -3.5411), (Math.Round(ripple[0], 4), Math.Round(ripple[1], 4)));
 		}
 	}
 }

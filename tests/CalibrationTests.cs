@@ -53,6 +53,11 @@ namespace BELVEVEX.Instruments.Tests
 			Assert.Contains("Calibration incomplete", na.Fails(na.ApplySimplifiedCalibration("Channel1")));
 			na.Ok(na.PerformCalibrationAction("Channel1", 1, 2, Constants.CalibrationActionThru));
 			na.Ok(na.ApplySimplifiedCalibration("Channel1"));
+			string file = Analyzer.TempFile(".sta");
+			na.Ok(na.SaveStateToFile(file));
+			na.Ok(na.Reset());
+			na.Ok(na.RecallFromFile(file));
+			File.Delete(file);
 			var re = new double[5];
 			var im = new double[5];
 			na.Ok(na.MeasurementFetchComplex("Channel1:Measurement1", re, out _, im, out _));
@@ -195,6 +200,9 @@ namespace BELVEVEX.Instruments.Tests
 			na.Ok(na.MeasurePortExtensionOpen("Channel1:Port1"));
 			na.Ok(na.GetAttributeViReal64("Channel1:Port1", Attributes.PortExtensionsTime, out double atMarker));
 			Assert.Equal(150e-12, atMarker, 15);
+			na.Ok(na.SetAttributeViInt32("Channel1", Attributes.AutoPortExtensionMethod, Constants.AutoPortExtensionCurrentSpan));
+			na.Ok(na.SetAttributeViInt32("Channel1", Attributes.StimulusSweepType, Constants.SweepTypePower));
+			Assert.Contains("single frequency", na.Fails(na.MeasurePortExtensionShort("Channel1:Port1")));
 		}
 
 		[Fact]

@@ -135,7 +135,6 @@ namespace BELVEVEX.Instruments.Tests
 			na.Ok(na.GetAttributeValue("StimulusPoints", out int id));
 			na.Ok(na.GetAttributeName(Attributes.PortExtensionsTime, ref name));
 			Assert.Equal((Attributes.StimulusPoints, "PortExtensionsTime"), (id, name));
-			Assert.Contains("Attribute not supported", na.Fails(na.GetAttributeValue("NoSuchAttribute", out _)));
 
 			int first = na.SetAttributeViInt32("Channel1", Attributes.StimulusPoints, 0);
 			int second = na.SetAttributeViInt32("", Attributes.NumberOfPorts, 2);
@@ -148,6 +147,8 @@ namespace BELVEVEX.Instruments.Tests
 			Assert.Equal((second, true), (code, text.Contains("read-only")));
 			na.Ok(na.ErrorQuery(out code, out _));
 			Assert.Equal(0, code);
+			Assert.NotEqual(0, na.SetAttributeViInt32("Channel1", 1150013, 0));
+			Assert.Contains("no attribute named 'NoSuchAttribute'", na.Fails(na.GetAttributeValue("NoSuchAttribute", out _)));
 
 			na.Ok(na.ClearError());
 			na.Ok(na.GetError(out last, out _));

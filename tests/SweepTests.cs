@@ -75,6 +75,8 @@ namespace BELVEVEX.Instruments.Tests
 			Assert.Contains("File not found", na.Fails(na.RecallSegmentTable("Channel3", file)));
 			Assert.Contains("out of range", na.Fails(na.SetSegmentData("Channel2", new[] { 1e9 }, new[] { 21e9 }, new[] { 3 },
 				false, new double[1], false, new double[1], false, new double[1], false, new double[1])));
+			Assert.Contains("1 or more segments", na.Fails(na.SetSegmentData("Channel2", new double[0], new double[0], new int[0],
+				false, new double[0], false, new double[0], false, new double[0], false, new double[0])));
 		}
 
 		[Fact]

@@ -321,7 +321,7 @@ enum : int32_t {
 	Segments = -60, SegmentFlags = -61,
 	LimitTable = -70, RippleTable = -71,
 	StandardS1P = -80, StandardS2P = -81,
-	CalInfo = -90
+	CalInfo = -90, CalResponse = -91
 };
 
 // Setting values of Constants.cs that the simulation acts on.
@@ -447,10 +447,10 @@ struct Session {
 	std::map<std::pair<int, int>, std::vector<double>> held;
 	std::map<std::pair<int, int>, std::array<std::vector<double>, 2>> functionData;
 	std::map<int, Pending> pending;
-	std::map<int, std::map<std::pair<int, int>, Trace>> response;
 	std::map<int, Touchstone> sparams;
 	Status lastCode = Success;
 	std::string lastText;
+	uint64_t lastFailure = 0;
 	std::deque<std::pair<Status, std::string>> queue;
 };
 
@@ -459,6 +459,8 @@ std::map<intptr_t, Session> g_sessions;
 intptr_t g_nextSession = 1;
 thread_local Status t_lastCode = Success;	// the last error of a call that had no session
 thread_local std::string t_lastText;
+thread_local uint64_t t_lastFailure = 0;
+uint64_t g_failures = 0;	// counts every error, so that the later of two can be told
 
 Session* findSession(intptr_t vi)
 {
@@ -473,10 +475,12 @@ Status fail(Session* s, Status code, const std::string& detail = "")
 	if (s) {
 		s->lastCode = code;
 		s->lastText = text;
+		s->lastFailure = ++g_failures;
 		s->queue.push_back({ code, text });
 	} else {
 		t_lastCode = code;
 		t_lastText = text;
+		t_lastFailure = ++g_failures;
 	}
 	return code;
 }
@@ -587,7 +591,7 @@ int scopeOf(int32_t id)
 	if (id >= A::MarkerStimulus && id <= A::MarkerMathFlatnessStop) return ByChannel | ByTrace | ByMarker;
 	switch (id / 100) {
 	case 11500: case 11503: case 11513: return ByChannel;
-	case 11501: case 11504: case 11505: return ByChannel | ByTrace;
+	case 11501: case 11504: case 11505: case 11506: return ByChannel | ByTrace;
 	}
 	return 0;
 }
@@ -717,7 +721,6 @@ void resetSession(Session& s)
 	s.held.clear();
 	s.functionData.clear();
 	s.pending.clear();
-	s.response.clear();
 	s.sparams.clear();
 	for (int kit = 1; kit <= kKits; ++kit) resetKit(s, kit);
 }
@@ -783,10 +786,9 @@ void sweep(Session& s, int ch, Sweep& w)
 	double output = getD(s, A::StimulusOutputPower, K(ch));
 	for (int m = 1; m <= kTraces; ++m) {
 		int type = getI(s, MeasType, K(ch, m)), rx = getI(s, MeasReceiver, K(ch, m)), tx = getI(s, MeasSource, K(ch, m));
-		const Trace* factor = nullptr;
-		auto response = s.response.find(ch);
-		if (corrected && response != s.response.end() && response->second.count({ rx, tx }))
-			factor = &response->second[{ rx, tx }];
+		Trace factor;
+		for (const std::vector<double>& row : corrected ? getT(s, CalResponse, K(ch, 0, 0, rx, 0, 0, tx)) : Table())
+			factor.f.push_back(row[0]), factor.d.push_back(Cplx(row[1], row[2]));
 		w.d[m].assign(w.x.size(), 0);
 		for (size_t i = 0; i < w.x.size(); ++i) {
 			Cplx v = model(s, ch, rx, tx, w.f[i]);
@@ -794,7 +796,7 @@ void sweep(Session& s, int ch, Sweep& w)
 			if (type == TypeAbsoluteT) v *= wave;
 			else if (type == TypeAbsoluteR) v = rx == tx ? wave : 0;
 			else if (type != TypeSParam) v = 0;
-			else if (factor) v *= interpolate(factor->f, factor->d, w.f[i]);
+			else if (!factor.f.empty()) v *= interpolate(factor.f, factor.d, w.f[i]);
 			w.d[m][i] = v;
 		}
 	}
@@ -1144,7 +1146,7 @@ Status marker(Session& s, const Cap& c, double& stimulus)
 
 void markerValue(Session& s, const Cap& c, const Formatted& t, double stimulus, double& a, double& b)
 {
-	if (getI(s, A::MarkerPropertiesDiscrete, K(c.n[0], c.n[1], c.n[2]))) stimulus = t.x[nearest(t.x, stimulus)];
+	if (getI(s, A::MarkerPropertiesDiscrete, K(c.n[0], c.n[1]))) stimulus = t.x[nearest(t.x, stimulus)];
 	a = interpolate(t.x, t.a, stimulus);
 	b = interpolate(t.x, t.b, stimulus);
 }
@@ -1282,6 +1284,13 @@ Status measureStandard(Session& s, const char* rc, const std::string& what, cons
 
 bool samePair(const Standard& st, int a, int b) { return (st.rx == a && st.tx == b) || (st.rx == b && st.tx == a); }
 
+// The response correction of a channel: a table of frequency, real and imaginary factor for each pair of ports.
+void dropResponse(Session& s, int ch)
+{
+	for (auto it = s.store.begin(); it != s.store.end();)
+		it = it->first.first == CalResponse && it->first.second[CH] == ch ? s.store.erase(it) : std::next(it);
+}
+
 void applyCalibration(Session& s, int ch, int type, const std::vector<int>& ports)
 {
 	Sweep& w = acquire(s, ch, false);
@@ -1291,7 +1300,7 @@ void applyCalibration(Session& s, int ch, int type, const std::vector<int>& port
 	setI(s, A::CalibrationCorrection, K(ch), 1, 'b');
 	setI(s, A::CalibrationType, K(ch), type);
 	setI(s, A::CorrectionState, K(ch), 1);
-	s.response.erase(ch);
+	dropResponse(s, ch);
 	s.pending.erase(ch);
 	s.sweeps.erase(ch);
 }
@@ -1507,8 +1516,10 @@ API ElleVik_error_message(intptr_t vi, int32_t errorCode, char* errorMessage)
 		put(errorMessage, kTextSize, "Unknown status code " + std::to_string(errorCode));
 		return fail(s, OutOfRange, "unknown status code " + std::to_string(errorCode));
 	}
-	bool last = errorCode != Success && (s ? s->lastCode : t_lastCode) == errorCode;
-	put(errorMessage, kTextSize, last ? (s ? s->lastText : t_lastText) : statusText(errorCode));
+	// The text of the later error of this code: the session's own, or that of a call that had no session.
+	bool own = s && s->lastCode == errorCode && (t_lastCode != errorCode || s->lastFailure > t_lastFailure);
+	bool last = errorCode != Success && (own || t_lastCode == errorCode);
+	put(errorMessage, kTextSize, !last ? statusText(errorCode) : own ? s->lastText : t_lastText);
 	return Success;
 }
 
@@ -1678,6 +1689,7 @@ API ElleVik_SetSegmentData(intptr_t vi, const char* rc, int32_t segmentCount, do
 	uint16_t listPower, double* powerValues, uint16_t listDelay, double* delayValues, uint16_t listTime, double* timeValues)
 {
 	SESSION_CAP(vi, rc);
+	if (segmentCount < 1) return fail(s, OutOfRange, "the table needs 1 or more segments, not " + std::to_string(segmentCount));
 	int64_t total = 0;
 	for (int32_t i = 0; i < segmentCount; ++i) {
 		double lo = std::min(startFrequencies[i], stopFrequencies[i]), hi = std::max(startFrequencies[i], stopFrequencies[i]);
@@ -1685,7 +1697,7 @@ API ElleVik_SetSegmentData(intptr_t vi, const char* rc, int32_t segmentCount, do
 			return fail(s, OutOfRange, "segment " + std::to_string(i + 1) + " needs 1 or more points within 100 kHz to 20 GHz");
 		total += numberPoints[i];
 	}
-	if (segmentCount < 0 || total > kMaxPoints)
+	if (total > kMaxPoints)
 		return fail(s, OutOfRange, std::to_string(total) + " points in " + std::to_string(segmentCount) + " segments");
 	setT(*s, Segments, K(c.channel()), columns(segmentCount, startFrequencies, stopFrequencies, numberPoints,
 		ifBandwidthValues, powerValues, delayValues, timeValues));
@@ -2039,19 +2051,21 @@ API ElleVik_ApplySimplifiedCalibration(intptr_t vi, const char* rc)
 	SESSION_CAP(vi, rc);
 	auto it = s->pending.find(c.channel());
 	if (it == s->pending.end()) return fail(s, NoCalibrationPending, "Channel" + std::to_string(c.channel()));
-	std::map<std::pair<int, int>, Trace> factors;
+	std::map<std::pair<int, int>, Table> factors;
 	for (const Standard& st : it->second.standards) {
 		double ideal = st.action == ActionOpen || st.action == ActionThru || st.action == ActionTrlThru ? 1
 			: st.action == ActionShort || st.action == ActionTrlReflect ? -1 : 0;
 		if (!st.measured || ideal == 0) continue;
-		Trace factor;
-		factor.f = st.data.f;
-		for (const Cplx& d : st.data.d) factor.d.push_back(d == 0.0 ? 1.0 : ideal / d);
+		Table factor;
+		for (size_t i = 0; i < st.data.f.size(); ++i) {
+			Cplx d = st.data.d[i] == 0.0 ? 1.0 : ideal / st.data.d[i];
+			factor.push_back({ st.data.f[i], d.real(), d.imag() });
+		}
 		factors[{ st.rx, st.tx }] = factors[{ st.tx, st.rx }] = factor;
 	}
 	if (factors.empty()) return fail(s, CalibrationIncomplete, "no open, short, reflect or thru is measured");
 	applyCalibration(*s, c.channel(), it->second.type, it->second.ports);
-	s->response[c.channel()] = factors;
+	for (const auto& f : factors) setT(*s, CalResponse, K(c.channel(), 0, 0, f.first.first, 0, 0, f.first.second), f.second);
 	return Success;
 }
 
@@ -2070,7 +2084,7 @@ API ElleVik_ResetCalibration(intptr_t vi, const char* rc)
 	setI(*s, A::CalibrationType, K(ch), -1);
 	setI(*s, A::CorrectionState, K(ch), 0);
 	s->store.erase({ CalInfo, K(ch) });
-	s->response.erase(ch);
+	dropResponse(*s, ch);
 	s->sweeps.erase(ch);
 	return Success;
 }
@@ -2332,7 +2346,8 @@ static Status measurePortExtension(intptr_t vi, const char* rc, double ideal)
 	double mo = 0, mp = 0, sxy = 0, sxx = 0;
 	for (size_t i = 0; i < omega.size(); ++i) mo += omega[i] / omega.size(), mp += phase[i] / omega.size();
 	for (size_t i = 0; i < omega.size(); ++i) sxy += (omega[i] - mo) * (phase[i] - mp), sxx += (omega[i] - mo) * (omega[i] - mo);
-	if (sxx == 0) return fail(s, OutOfRange, "the span holds a single frequency");
+	if (*std::min_element(omega.begin(), omega.end()) == *std::max_element(omega.begin(), omega.end()))
+		return fail(s, OutOfRange, "the span holds a single frequency");
 	setD(*s, A::PortExtensionsTime, K(ch, 0, 0, port), -sxy / sxx / 2);
 	return Success;
 }
