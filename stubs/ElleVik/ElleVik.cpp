@@ -1036,9 +1036,14 @@ Status loadEntries(Session& s, const char* path, const std::string& kind, Store&
 	return Success;
 }
 
-void replace(Store& store, const Pick& pick, const Store& got, const std::function<void(Key&)>& remap)
+void eraseWhere(Store& store, const Pick& pick)
 {
 	for (auto it = store.begin(); it != store.end();) it = pick(it->first) ? store.erase(it) : std::next(it);
+}
+
+void replace(Store& store, const Pick& pick, const Store& got, const std::function<void(Key&)>& remap)
+{
+	eraseWhere(store, pick);
 	for (const auto& e : got) {
 		Key k = e.first.second;
 		remap(k);
@@ -1287,8 +1292,7 @@ bool samePair(const Standard& st, int a, int b) { return (st.rx == a && st.tx ==
 // The response correction of a channel: a table of frequency, real and imaginary factor for each pair of ports.
 void dropResponse(Session& s, int ch)
 {
-	for (auto it = s.store.begin(); it != s.store.end();)
-		it = it->first.first == CalResponse && it->first.second[CH] == ch ? s.store.erase(it) : std::next(it);
+	eraseWhere(s.store, [&](const Slot& e) { return e.first == CalResponse && e.second[CH] == ch; });
 }
 
 void applyCalibration(Session& s, int ch, int type, const std::vector<int>& ports)
@@ -1990,8 +1994,7 @@ API ElleVik_TraceHoldRestart(intptr_t vi, const char* rc)
 API ElleVik_DisplaySetDefaults(intptr_t vi)
 {
 	SESSION(vi);
-	for (auto it = s->store.begin(); it != s->store.end();)
-		it = it->first.first >= A::DisplayActiveTrace && it->first.first <= A::DisplayUpdate ? s->store.erase(it) : std::next(it);
+	eraseWhere(s->store, [](const Slot& e) { return e.first >= A::DisplayActiveTrace && e.first <= A::DisplayUpdate; });
 	s->held.clear();
 	return Success;
 }
@@ -2123,8 +2126,7 @@ API ElleVik_CalStandardRemove(intptr_t vi, const char* rc)
 	SESSION_CAP(vi, rc);
 	int kit = selectedKit(*s), count = getI(*s, StandardCount, K(0, 0, 0, 0, 0, kit)), n = c.n[STD];
 	if (n > count) return fail(s, InvalidRepCap, "Standard" + std::to_string(n) + " is not in cal kit " + std::to_string(kit));
-	for (auto it = s->store.begin(); it != s->store.end();)
-		it = it->first.second[KIT] == kit && it->first.second[STD] == n ? s->store.erase(it) : std::next(it);
+	eraseWhere(s->store, [&](const Slot& e) { return e.second[KIT] == kit && e.second[STD] == n; });
 	shiftStandards(*s, kit, n + 1, -1);
 	setI(*s, StandardCount, K(0, 0, 0, 0, 0, kit), count - 1);
 	return Success;
@@ -2225,8 +2227,7 @@ API ElleVik_CalKitRestore(intptr_t vi)
 {
 	SESSION(vi);
 	int kit = selectedKit(*s);
-	for (auto it = s->store.begin(); it != s->store.end();)
-		it = it->first.second[KIT] == kit ? s->store.erase(it) : std::next(it);
+	eraseWhere(s->store, [&](const Slot& e) { return e.second[KIT] == kit; });
 	resetKit(*s, kit);
 	return Success;
 }
