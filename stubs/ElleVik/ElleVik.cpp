@@ -2,7 +2,7 @@
 // This is not the vendor's code: it simulates a 4-port analyzer (100 kHz to 20 GHz, at most 16001
 // points, 16 channels, 16 traces) with a band-pass resonator between any two ports, so that
 // BELVEVEX.Instruments and TestIvi.net run without the hardware. Every exported function is named
-// and shaped as its EntryPoint in 001_BELVEVEXInstruments/src/ElleVikNativeMethods.cs.
+// and shaped as its EntryPoint in BELVEVEX.Instruments/ElleVikNativeMethods.cs.
 #include <algorithm>
 #include <array>
 #include <cmath>
