@@ -6,7 +6,7 @@ namespace BELVEVEX.Instruments
 	/// Wrapper over the ElleVikNativeMethods entry points. Only the constructors throw. Every
 	/// other method returns the native status unchanged, so callers must check each returned int;
 	/// the constructors treat zero as success. Output arrays are allocated by the caller and filled
-	/// in place. The (string), (int) and array casts are identity conversions.
+	/// in place.
 	/// </summary>
 	public class NetworkAnalyzer : IDisposable
 	{
@@ -37,7 +37,7 @@ namespace BELVEVEX.Instruments
 			// same handle is later used for every call and for close.
 			handle = new SessionHandle(true);
 
-			int error = ElleVikNativeMethods.init((string)resourceName, Convert.ToUInt16(idQuery), Convert.ToUInt16(reset), ref handle);
+			int error = ElleVikNativeMethods.init(resourceName, Convert.ToUInt16(idQuery), Convert.ToUInt16(reset), ref handle);
 			// A nonzero status means the session did not open. The constructor throws, so no
 			// half-built instance ever reaches the caller.
 			if (error != 0)
@@ -62,7 +62,7 @@ namespace BELVEVEX.Instruments
 
 			// Same sequence as the constructor above. The options string goes through unchanged,
 			// and any failure is reported by the same exception path.
-			int error = ElleVikNativeMethods.InitWithOptions((string)resourceName, Convert.ToUInt16(idQuery), Convert.ToUInt16(reset), (string)optionsString, ref handle);
+			int error = ElleVikNativeMethods.InitWithOptions(resourceName, Convert.ToUInt16(idQuery), Convert.ToUInt16(reset), optionsString, ref handle);
 			if (error != 0)
 			{
 				System.Text.StringBuilder 	errorMessageBuilder = new System.Text.StringBuilder(256);
@@ -81,7 +81,7 @@ namespace BELVEVEX.Instruments
 			System.Text.StringBuilder testMessageBuilder = new System.Text.StringBuilder(256);
 
 			int error = ElleVikNativeMethods.self_test(handle,out testResult,testMessageBuilder);
-			testMessage = (string)testMessageBuilder.ToString();
+			testMessage = testMessageBuilder.ToString();
 			return error;
 		}
         
@@ -100,8 +100,8 @@ namespace BELVEVEX.Instruments
 			System.Text.StringBuilder firmwareRevisionBuilder = new System.Text.StringBuilder(256);
 
 			int error = ElleVikNativeMethods.revision_query(handle,driverRevisionBuilder,firmwareRevisionBuilder);
-			driverRevision = (string)driverRevisionBuilder.ToString();
-			firmwareRevision = (string)firmwareRevisionBuilder.ToString();
+			driverRevision = driverRevisionBuilder.ToString();
+			firmwareRevision = firmwareRevisionBuilder.ToString();
 			return error;
 		}
         
@@ -125,7 +125,7 @@ namespace BELVEVEX.Instruments
 
 			int error = ElleVikNativeMethods.LockSession(handle,out callerHasLockNative);
 			// Convert.ToBoolean treats any nonzero native value as true.
-			callerHasLock = (bool)Convert.ToBoolean(callerHasLockNative);
+			callerHasLock = Convert.ToBoolean(callerHasLockNative);
 			return error;
 		}
         
@@ -135,28 +135,28 @@ namespace BELVEVEX.Instruments
 
 			int error = ElleVikNativeMethods.UnlockSession(handle,out callerHasLockNative);
 			// Any nonzero native value reads as still holding the lock.
-			callerHasLock = (bool)Convert.ToBoolean(callerHasLockNative);
+			callerHasLock = Convert.ToBoolean(callerHasLockNative);
 			return error;
 		}
         
 		public int SetAttributeViInt32 (string repeatedCapabilitiesID, int attributeID, int value)
 		{
 
-			int error = ElleVikNativeMethods.SetAttributeViInt32(handle,(string)repeatedCapabilitiesID,attributeID,value);
+			int error = ElleVikNativeMethods.SetAttributeViInt32(handle,repeatedCapabilitiesID,attributeID,value);
 			return error;
 		}
         
 		public int SetAttributeViReal64 (string repeatedCapabilitiesID, int attributeID, double value)
 		{
 
-			int error = ElleVikNativeMethods.SetAttributeViReal64(handle,(string)repeatedCapabilitiesID,attributeID,value);
+			int error = ElleVikNativeMethods.SetAttributeViReal64(handle,repeatedCapabilitiesID,attributeID,value);
 			return error;
 		}
         
 		public int SetAttributeViString (string repeatedCapabilitiesID, int attributeID, string value)
 		{
 
-			int error = ElleVikNativeMethods.SetAttributeViString(handle,(string)repeatedCapabilitiesID,attributeID,(string)value);
+			int error = ElleVikNativeMethods.SetAttributeViString(handle,repeatedCapabilitiesID,attributeID,value);
 			return error;
 		}
         
@@ -164,28 +164,28 @@ namespace BELVEVEX.Instruments
 		{
 
 			// Convert.ToUInt16(bool) sends 1 for true and 0 for false.
-			int error = ElleVikNativeMethods.SetAttributeViBoolean(handle,(string)repeatedCapabilitiesID,attributeID,Convert.ToUInt16(value));
+			int error = ElleVikNativeMethods.SetAttributeViBoolean(handle,repeatedCapabilitiesID,attributeID,Convert.ToUInt16(value));
 			return error;
 		}
         
 		public int SetAttributeViSession (string repeatedCapabilitiesID, int attributeID, SessionHandle value)
 		{
 
-			int error = ElleVikNativeMethods.SetAttributeViSession(handle,(string)repeatedCapabilitiesID,attributeID,value);
+			int error = ElleVikNativeMethods.SetAttributeViSession(handle,repeatedCapabilitiesID,attributeID,value);
 			return error;
 		}
         
 		public int GetAttributeViInt32 (string repeatedCapabilitiesID, int attributeID, out int value)
 		{
 
-			int error = ElleVikNativeMethods.GetAttributeViInt32(handle,(string)repeatedCapabilitiesID,attributeID,out value);
+			int error = ElleVikNativeMethods.GetAttributeViInt32(handle,repeatedCapabilitiesID,attributeID,out value);
 			return error;
 		}
         
 		public int GetAttributeViReal64 (string repeatedCapabilitiesID, int attributeID, out double value)
 		{
 
-			int error = ElleVikNativeMethods.GetAttributeViReal64(handle,(string)repeatedCapabilitiesID,attributeID,out value);
+			int error = ElleVikNativeMethods.GetAttributeViReal64(handle,repeatedCapabilitiesID,attributeID,out value);
 			return error;
 		}
         
@@ -195,8 +195,8 @@ namespace BELVEVEX.Instruments
 
 			// The builder's capacity of 127 is passed as the buffer length. Raising it raises the
 			// longest string value the native call may write.
-			int error = ElleVikNativeMethods.GetAttributeViString(handle,(string)repeatedCapabilitiesID,attributeID,valueBuilder.Capacity,valueBuilder);
-			value = (string)valueBuilder.ToString();
+			int error = ElleVikNativeMethods.GetAttributeViString(handle,repeatedCapabilitiesID,attributeID,valueBuilder.Capacity,valueBuilder);
+			value = valueBuilder.ToString();
 			return error;
 		}
         
@@ -204,16 +204,16 @@ namespace BELVEVEX.Instruments
 		{
 			UInt16 valueNative;
 
-			int error = ElleVikNativeMethods.GetAttributeViBoolean(handle,(string)repeatedCapabilitiesID,attributeID,out valueNative);
+			int error = ElleVikNativeMethods.GetAttributeViBoolean(handle,repeatedCapabilitiesID,attributeID,out valueNative);
 			// Any nonzero native value becomes true.
-			value = (bool)Convert.ToBoolean(valueNative);
+			value = Convert.ToBoolean(valueNative);
 			return error;
 		}
         
 		public int GetAttributeViSession (string repeatedCapabilitiesID, int attributeID, ref SessionHandle value)
 		{
 
-			int error = ElleVikNativeMethods.GetAttributeViSession(handle,(string)repeatedCapabilitiesID,attributeID,ref value);
+			int error = ElleVikNativeMethods.GetAttributeViSession(handle,repeatedCapabilitiesID,attributeID,ref value);
 			return error;
 		}
         
@@ -224,31 +224,31 @@ namespace BELVEVEX.Instruments
 		
 		public int ConfigureSweep (string repeatedCapabilitiesID, int numberOfPoints, int sweepMode)
 		{
-			int error = ElleVikNativeMethods.ConfigureSweep(handle,(string)repeatedCapabilitiesID,numberOfPoints,(int)sweepMode);
+			int error = ElleVikNativeMethods.ConfigureSweep(handle,repeatedCapabilitiesID,numberOfPoints,sweepMode);
 			return error;
 		}
         
 		public int ConfigureFrequencyCenterSpan (string repeatedCapabilitiesID, double centerFrequency, double frequencySpan)
 		{
-			int error = ElleVikNativeMethods.ConfigureFrequencyCenterSpan(handle,(string)repeatedCapabilitiesID,centerFrequency,frequencySpan);
+			int error = ElleVikNativeMethods.ConfigureFrequencyCenterSpan(handle,repeatedCapabilitiesID,centerFrequency,frequencySpan);
 			return error;
 		}
         
 		public int ConfigureFrequencyStartStop (string repeatedCapabilitiesID, double startFrequency, double stopFrequency)
 		{
-			int error = ElleVikNativeMethods.ConfigureFrequencyStartStop(handle,(string)repeatedCapabilitiesID,startFrequency,stopFrequency);
+			int error = ElleVikNativeMethods.ConfigureFrequencyStartStop(handle,repeatedCapabilitiesID,startFrequency,stopFrequency);
 			return error;
 		}
         
 		public int ConfigurePowerStartStop (string repeatedCapabilitiesID, double startPower, double stopPower)
 		{
-			int error = ElleVikNativeMethods.ConfigurePowerStartStop(handle,(string)repeatedCapabilitiesID,startPower,stopPower);
+			int error = ElleVikNativeMethods.ConfigurePowerStartStop(handle,repeatedCapabilitiesID,startPower,stopPower);
 			return error;
 		}
         
 		public int ConfigurePowerCenterSpan (string repeatedCapabilitiesID, double centerPower, double spanPower)
 		{
-			int error = ElleVikNativeMethods.ConfigurePowerCenterSpan(handle,(string)repeatedCapabilitiesID,centerPower,spanPower);
+			int error = ElleVikNativeMethods.ConfigurePowerCenterSpan(handle,repeatedCapabilitiesID,centerPower,spanPower);
 			return error;
 		}
         
@@ -266,7 +266,7 @@ namespace BELVEVEX.Instruments
 			int arraySize = startFrequencies.Length;
 
 			// Each bool is sent as 1 or 0 through Convert.ToUInt16.
-			int error = ElleVikNativeMethods.SetSegmentData(handle,(string)repeatedCapabilitiesID,arraySize,(double[])startFrequencies,(double[])stopFrequencies,(int[])numberPoints,Convert.ToUInt16(listIFBandwidth),(double[])ifBandwidthValues,Convert.ToUInt16(listPower),(double[])powerValues,Convert.ToUInt16(listDelay),(double[])delayValues,Convert.ToUInt16(listTime),(double[])timeValues);
+			int error = ElleVikNativeMethods.SetSegmentData(handle,repeatedCapabilitiesID,arraySize,startFrequencies,stopFrequencies,numberPoints,Convert.ToUInt16(listIFBandwidth),ifBandwidthValues,Convert.ToUInt16(listPower),powerValues,Convert.ToUInt16(listDelay),delayValues,Convert.ToUInt16(listTime),timeValues);
 			return error;
 		}
 		
@@ -281,25 +281,25 @@ namespace BELVEVEX.Instruments
 			// and the array length is only the room offered.
 			int arraySize = startFrequencies.Length;
 
-			int error = ElleVikNativeMethods.GetSegmentData(handle,(string)repeatedCapabilitiesID,arraySize,out segmentCount,(double[])startFrequencies,(double[])stopFrequencies,(int[])numberPoints,out listIFBandwidthNative,(double[])ifBandwidthValues,out listPowerNative,(double[])powerValues,out listDelayNative,(double[])delayValues,out listTimeNative,(double[])timeValues);
+			int error = ElleVikNativeMethods.GetSegmentData(handle,repeatedCapabilitiesID,arraySize,out segmentCount,startFrequencies,stopFrequencies,numberPoints,out listIFBandwidthNative,ifBandwidthValues,out listPowerNative,powerValues,out listDelayNative,delayValues,out listTimeNative,timeValues);
 			// Convert.ToBoolean maps any nonzero native value to true, not just 1.
-			listIFBandwidth = (bool)Convert.ToBoolean(listIFBandwidthNative);
-			listPower = (bool)Convert.ToBoolean(listPowerNative);
-			listDelay = (bool)Convert.ToBoolean(listDelayNative);
-			listTime = (bool)Convert.ToBoolean(listTimeNative);
+			listIFBandwidth = Convert.ToBoolean(listIFBandwidthNative);
+			listPower = Convert.ToBoolean(listPowerNative);
+			listDelay = Convert.ToBoolean(listDelayNative);
+			listTime = Convert.ToBoolean(listTimeNative);
 			return error;
 		}
 
 		public int SaveSegmentTable (string repeatedCapabilitiesID, string fileName)
 		{
-			int error = ElleVikNativeMethods.SaveSegmentTable(handle,(string)repeatedCapabilitiesID,(string)fileName);
+			int error = ElleVikNativeMethods.SaveSegmentTable(handle,repeatedCapabilitiesID,fileName);
 			return error;
 		}
 
 		public int RecallSegmentTable (string repeatedCapabilitiesID, string fileName)
 		{
 
-			int error = ElleVikNativeMethods.RecallSegmentTable(handle,(string)repeatedCapabilitiesID,(string)fileName);
+			int error = ElleVikNativeMethods.RecallSegmentTable(handle,repeatedCapabilitiesID,fileName);
 			return error;
 		}
 				
@@ -311,21 +311,21 @@ namespace BELVEVEX.Instruments
 		public int HoldAllChannels (string repeatedCapabilitiesID)
 		{
 
-			int error = ElleVikNativeMethods.HoldAllChannels(handle,(string)repeatedCapabilitiesID);
+			int error = ElleVikNativeMethods.HoldAllChannels(handle,repeatedCapabilitiesID);
 			return error;
 		}
 
 		public int ContinuousAllChannels (string repeatedCapabilitiesID)
 		{
 
-			int error = ElleVikNativeMethods.ContinuousAllChannels(handle,(string)repeatedCapabilitiesID);
+			int error = ElleVikNativeMethods.ContinuousAllChannels(handle,repeatedCapabilitiesID);
 			return error;
 		}
 
 		public int TriggerInit (string repeatedCapabilitiesID)
 		{
 
-			int error = ElleVikNativeMethods.TriggerInit(handle,(string)repeatedCapabilitiesID);
+			int error = ElleVikNativeMethods.TriggerInit(handle,repeatedCapabilitiesID);
 			return error;
 		}
 
@@ -333,7 +333,7 @@ namespace BELVEVEX.Instruments
 		{
 
 			// The timeout is passed in milliseconds, unchanged.
-			int error = ElleVikNativeMethods.WaitForTriggerState(handle,(int)state,(int)timeoutMilliseconds);
+			int error = ElleVikNativeMethods.WaitForTriggerState(handle,state,timeoutMilliseconds);
 			return error;
 		}
 
@@ -342,21 +342,21 @@ namespace BELVEVEX.Instruments
 
 			// The timeout is passed in milliseconds, unchanged. A nonzero return is the only sign
 			// the wait did not finish.
-			int error = ElleVikNativeMethods.WaitForSweepComplete(handle,(int)timeoutMilliseconds);
+			int error = ElleVikNativeMethods.WaitForSweepComplete(handle,timeoutMilliseconds);
 			return error;
 		}
 
 		public int WaitForOperationComplete (int timeoutMilliseconds)
 		{
 
-			int error = ElleVikNativeMethods.WaitForOperationComplete(handle,(int)timeoutMilliseconds);
+			int error = ElleVikNativeMethods.WaitForOperationComplete(handle,timeoutMilliseconds);
 			return error;
 		}
 
 		public int TriggerSingle (string repeatedCapabilitiesID)
 		{
 
-			int error = ElleVikNativeMethods.TriggerSingle(handle,(string)repeatedCapabilitiesID);
+			int error = ElleVikNativeMethods.TriggerSingle(handle,repeatedCapabilitiesID);
 			return error;
 		}
 
@@ -364,20 +364,20 @@ namespace BELVEVEX.Instruments
 		{
 			// The trigger and the wait are one native call, so there is no window between them for
 			// another caller to trigger.
-			int error = ElleVikNativeMethods.TriggerSingleAndWait(handle,(string)repeatedCapabilitiesID,(int)timeoutMilliseconds);
+			int error = ElleVikNativeMethods.TriggerSingleAndWait(handle,repeatedCapabilitiesID,timeoutMilliseconds);
 			return error;
 		}
         
 		public int TriggerImmediate (string repeatedCapabilitiesID)
 		{
-			int error = ElleVikNativeMethods.TriggerImmediate(handle,(string)repeatedCapabilitiesID);
+			int error = ElleVikNativeMethods.TriggerImmediate(handle,repeatedCapabilitiesID);
 			return error;
 		}
 
 		public int TriggerRestart (string repeatedCapabilitiesID)
 		{
 
-			int error = ElleVikNativeMethods.TriggerRestart(handle,(string)repeatedCapabilitiesID);
+			int error = ElleVikNativeMethods.TriggerRestart(handle,repeatedCapabilitiesID);
 			return error;
 		}
         
@@ -388,31 +388,31 @@ namespace BELVEVEX.Instruments
 
 		public int MeasurementSetParameter (string repeatedCapabilitiesID, int measurementType, int newReceiverPort, int newSourcePort)
 		{
-			int error = ElleVikNativeMethods.MeasurementSetParameter(handle,(string)repeatedCapabilitiesID,(int)measurementType,(int)newReceiverPort,(int)newSourcePort);
+			int error = ElleVikNativeMethods.MeasurementSetParameter(handle,repeatedCapabilitiesID,measurementType,newReceiverPort,newSourcePort);
 			return error;
 		}
         
 		public int MeasurementGetParameter (string repeatedCapabilitiesID, out int measurementType, out int receiverPort, out int sourcePort)
 		{
-			int error = ElleVikNativeMethods.MeasurementGetParameter(handle,(string)repeatedCapabilitiesID,out measurementType,out receiverPort,out sourcePort);
+			int error = ElleVikNativeMethods.MeasurementGetParameter(handle,repeatedCapabilitiesID,out measurementType,out receiverPort,out sourcePort);
 			return error;
 		}
         
 		public int MeasurementAutoScale (string repeatedCapabilitiesID)
 		{
-			int error = ElleVikNativeMethods.MeasurementAutoScale(handle,(string)repeatedCapabilitiesID);
+			int error = ElleVikNativeMethods.MeasurementAutoScale(handle,repeatedCapabilitiesID);
 			return error;
 		}
         
 		public int MeasurementAutoRefValue (string repeatedCapabilitiesID)
 		{
-			int error = ElleVikNativeMethods.MeasurementAutoRefValue(handle,(string)repeatedCapabilitiesID);
+			int error = ElleVikNativeMethods.MeasurementAutoRefValue(handle,repeatedCapabilitiesID);
 			return error;
 		}
         
 		public int ClearAverage (string repeatedCapabilitiesID)
 		{
-			int error = ElleVikNativeMethods.ClearAverage(handle,(string)repeatedCapabilitiesID);
+			int error = ElleVikNativeMethods.ClearAverage(handle,repeatedCapabilitiesID);
 			return error;
 		}
 		
@@ -427,7 +427,7 @@ namespace BELVEVEX.Instruments
 			// call reports. A null array throws before the call.
 			int arraySize = retValues.Length;
 
-			int error = ElleVikNativeMethods.ChannelFrequencyData(handle,(string)repeatedCapabilitiesID,arraySize,(double[])retValues,out returnSize);
+			int error = ElleVikNativeMethods.ChannelFrequencyData(handle,repeatedCapabilitiesID,arraySize,retValues,out returnSize);
 			return error;
 		}
 
@@ -436,7 +436,7 @@ namespace BELVEVEX.Instruments
 			// Capacity comes from retValues' length, and returnSize is the count reported back.
 			int arraySize = retValues.Length;
 
-			int error = ElleVikNativeMethods.MeasurementFetchX(handle,(string)repeatedCapabilitiesID,arraySize,(double[])retValues,out returnSize);
+			int error = ElleVikNativeMethods.MeasurementFetchX(handle,repeatedCapabilitiesID,arraySize,retValues,out returnSize);
 			return error;
 		}
 
@@ -447,7 +447,7 @@ namespace BELVEVEX.Instruments
 			int realArraySize = realValues.Length;
 			int imagArraySize = imagValues.Length;
 
-			int error = ElleVikNativeMethods.MeasurementFetchFormatted(handle,(string)repeatedCapabilitiesID,realArraySize,(double[])realValues,out realReturnSize,imagArraySize,(double[])imagValues,out returnImagSize);
+			int error = ElleVikNativeMethods.MeasurementFetchFormatted(handle,repeatedCapabilitiesID,realArraySize,realValues,out realReturnSize,imagArraySize,imagValues,out returnImagSize);
 			return error;
 		}
 
@@ -457,7 +457,7 @@ namespace BELVEVEX.Instruments
 			int realArraySize = realValues.Length;
 			int imagArraySize = imagValues.Length;
 
-			int error = ElleVikNativeMethods.MeasurementFetchComplex(handle,(string)repeatedCapabilitiesID,realArraySize,(double[])realValues,out realReturnSize,imagArraySize,(double[])imagValues,out returnImagSize);
+			int error = ElleVikNativeMethods.MeasurementFetchComplex(handle,repeatedCapabilitiesID,realArraySize,realValues,out realReturnSize,imagArraySize,imagValues,out returnImagSize);
 			return error;
 		}
 
@@ -467,7 +467,7 @@ namespace BELVEVEX.Instruments
 			int realArraySize = realValues.Length;
 			int imagArraySize = imagValues.Length;
 
-			int error = ElleVikNativeMethods.MeasurementFetchMemoryFormatted(handle,(string)repeatedCapabilitiesID,realArraySize,(double[])realValues,out realReturnSize,imagArraySize,(double[])imagValues,out imagReturnSize);
+			int error = ElleVikNativeMethods.MeasurementFetchMemoryFormatted(handle,repeatedCapabilitiesID,realArraySize,realValues,out realReturnSize,imagArraySize,imagValues,out imagReturnSize);
 			return error;
 		}
 
@@ -477,13 +477,13 @@ namespace BELVEVEX.Instruments
 			int realArraySize = realValues.Length;
 			int imagArraySize = imagValues.Length;
 
-			int error = ElleVikNativeMethods.MeasurementFetchMemoryComplex(handle,(string)repeatedCapabilitiesID,realArraySize,(double[])realValues,out realReturnSize,imagArraySize,(double[])imagValues,out imagReturnSize);
+			int error = ElleVikNativeMethods.MeasurementFetchMemoryComplex(handle,repeatedCapabilitiesID,realArraySize,realValues,out realReturnSize,imagArraySize,imagValues,out imagReturnSize);
 			return error;
 		}
 
 		public int FunctionExecute (string repeatedCapabilitiesID)
 		{
-			int error = ElleVikNativeMethods.FunctionExecute(handle,(string)repeatedCapabilitiesID);
+			int error = ElleVikNativeMethods.FunctionExecute(handle,repeatedCapabilitiesID);
 			return error;
 		}
 
@@ -493,7 +493,7 @@ namespace BELVEVEX.Instruments
 			// long. For example, with 201 response slots, stimulusValues needs 201 or more.
 			int arraySize = responseValues.Length;
 
-			int error = ElleVikNativeMethods.GetCalculatedFunctionData(handle,(string)repeatedCapabilitiesID,arraySize,(double[])responseValues,(double[])stimulusValues,out returnSize);
+			int error = ElleVikNativeMethods.GetCalculatedFunctionData(handle,repeatedCapabilitiesID,arraySize,responseValues,stimulusValues,out returnSize);
 			return error;
 		}
 
@@ -513,13 +513,13 @@ namespace BELVEVEX.Instruments
         
 		public int MeasurementDataToMemory (string repeatedCapabilitiesID)
 		{
-			int error = ElleVikNativeMethods.MeasurementDataToMemory(handle,(string)repeatedCapabilitiesID);
+			int error = ElleVikNativeMethods.MeasurementDataToMemory(handle,repeatedCapabilitiesID);
 			return error;
 		}
 
 		public int TraceHoldRestart (string repeatedCapabilitiesID)
 		{
-			int error = ElleVikNativeMethods.TraceHoldRestart(handle,(string)repeatedCapabilitiesID);
+			int error = ElleVikNativeMethods.TraceHoldRestart(handle,repeatedCapabilitiesID);
 			return error;
 		}
         
@@ -536,44 +536,44 @@ namespace BELVEVEX.Instruments
 
 		public int InitUserCal (string repeatedCapabilitiesID, int calibrationType, int receiverPort, int sourcePort)
 		{
-			int error = ElleVikNativeMethods.InitUserCal(handle,(string)repeatedCapabilitiesID,(int)calibrationType,(int)receiverPort,(int)sourcePort);
+			int error = ElleVikNativeMethods.InitUserCal(handle,repeatedCapabilitiesID,calibrationType,receiverPort,sourcePort);
 			return error;
 		}
 
 		public int InitNPortUserCal (string repeatedCapabilitiesID, int calibrationType, int[] portList)
 		{
 			// No length is sent with portList, so its size is not checked here.
-			int error = ElleVikNativeMethods.InitNPortUserCal(handle,(string)repeatedCapabilitiesID,(int)calibrationType,(int[])portList);
+			int error = ElleVikNativeMethods.InitNPortUserCal(handle,repeatedCapabilitiesID,calibrationType,portList);
 			return error;
 		}
 
 		public int PerformCalibrationAction (string repeatedCapabilitiesID, int receiverPort, int sourcePort, int actionType)
 		{
-			int error = ElleVikNativeMethods.PerformCalibrationAction(handle,(string)repeatedCapabilitiesID,(int)receiverPort,(int)sourcePort,(int)actionType);
+			int error = ElleVikNativeMethods.PerformCalibrationAction(handle,repeatedCapabilitiesID,receiverPort,sourcePort,actionType);
 			return error;
 		}
         
 		public int ApplyCalibration (string repeatedCapabilitiesID)
 		{
-			int error = ElleVikNativeMethods.ApplyCalibration(handle,(string)repeatedCapabilitiesID);
+			int error = ElleVikNativeMethods.ApplyCalibration(handle,repeatedCapabilitiesID);
 			return error;
 		}
 
 		public int ApplySimplifiedCalibration (string repeatedCapabilitiesID)
 		{
-			int error = ElleVikNativeMethods.ApplySimplifiedCalibration(handle,(string)repeatedCapabilitiesID);
+			int error = ElleVikNativeMethods.ApplySimplifiedCalibration(handle,repeatedCapabilitiesID);
 			return error;
 		}
 
 		public int CancelCalibration (string repeatedCapabilitiesID)
 		{
-			int error = ElleVikNativeMethods.CancelCalibration(handle,(string)repeatedCapabilitiesID);
+			int error = ElleVikNativeMethods.CancelCalibration(handle,repeatedCapabilitiesID);
 			return error;
 		}
 
 		public int ResetCalibration (string repeatedCapabilitiesID)
 		{
-			int error = ElleVikNativeMethods.ResetCalibration(handle,(string)repeatedCapabilitiesID);
+			int error = ElleVikNativeMethods.ResetCalibration(handle,repeatedCapabilitiesID);
 			return error;
 		}
         
@@ -582,26 +582,26 @@ namespace BELVEVEX.Instruments
 			// Capacity 127 is passed as the buffer length, which bounds the calibration info text.
 			System.Text.StringBuilder valueBuilder = new System.Text.StringBuilder(127);
 
-			int error = ElleVikNativeMethods.GetCalibrationInfo(handle,(string)repeatedCapabilitiesID,(int)receiverPort,(int)sourcePort,valueBuilder.Capacity,valueBuilder);
-			value = (string)valueBuilder.ToString();
+			int error = ElleVikNativeMethods.GetCalibrationInfo(handle,repeatedCapabilitiesID,receiverPort,sourcePort,valueBuilder.Capacity,valueBuilder);
+			value = valueBuilder.ToString();
 			return error;
 		}
         
 		public int PerformUnkThru2PortCal (string repeatedCapabilitiesID, int port1, int port2)
 		{
-			int error = ElleVikNativeMethods.PerformUnkThru2PortCal(handle,(string)repeatedCapabilitiesID,(int)port1,(int)port2);
+			int error = ElleVikNativeMethods.PerformUnkThru2PortCal(handle,repeatedCapabilitiesID,port1,port2);
 			return error;
 		}
 		
 		public int CalStandardInsert (string repeatedCapabilitiesID)
 		{
-			int error = ElleVikNativeMethods.CalStandardInsert(handle,(string)repeatedCapabilitiesID);
+			int error = ElleVikNativeMethods.CalStandardInsert(handle,repeatedCapabilitiesID);
 			return error;
 		}
 
 		public int CalStandardRemove (string repeatedCapabilitiesID)
 		{
-			int error = ElleVikNativeMethods.CalStandardRemove(handle,(string)repeatedCapabilitiesID);
+			int error = ElleVikNativeMethods.CalStandardRemove(handle,repeatedCapabilitiesID);
 			return error;
 		}
 
@@ -611,7 +611,7 @@ namespace BELVEVEX.Instruments
 			// whose length is the only one passed.
 			int arraySize = stimulusValues.Length;
 
-			int error = ElleVikNativeMethods.SetCalStandardS1PData(handle,(string)repeatedCapabilitiesID,arraySize,(double[])stimulusValues,(double[])realS11Values,(double[])imageS11Values);
+			int error = ElleVikNativeMethods.SetCalStandardS1PData(handle,repeatedCapabilitiesID,arraySize,stimulusValues,realS11Values,imageS11Values);
 			return error;
 		}
 
@@ -621,7 +621,7 @@ namespace BELVEVEX.Instruments
 			// least as long for the native call to fill them.
 			int stimulusArraySize = stimulusValues.Length;
 
-			int error = ElleVikNativeMethods.GetCalStandardS1PData(handle,(string)repeatedCapabilitiesID,stimulusArraySize,(double[])stimulusValues,(double[])realS11Values,(double[])imageS11Values,out returnSize);
+			int error = ElleVikNativeMethods.GetCalStandardS1PData(handle,repeatedCapabilitiesID,stimulusArraySize,stimulusValues,realS11Values,imageS11Values,out returnSize);
 			return error;
 		}
 
@@ -631,7 +631,7 @@ namespace BELVEVEX.Instruments
 			// that many elements, since no other length is passed.
 			int arraySize = stimulusValues.Length;
 
-			int error = ElleVikNativeMethods.SetCalStandardS2PData(handle,(string)repeatedCapabilitiesID,arraySize,(double[])stimulusValues,(double[])realS11Values,(double[])imageS11Values,(double[])realS21Values,(double[])imageS21Values,(double[])realS12Values,(double[])imageS12Values,(double[])realS22Values,(double[])imageS22Values);
+			int error = ElleVikNativeMethods.SetCalStandardS2PData(handle,repeatedCapabilitiesID,arraySize,stimulusValues,realS11Values,imageS11Values,realS21Values,imageS21Values,realS12Values,imageS12Values,realS22Values,imageS22Values);
 			return error;
 		}
         
@@ -641,7 +641,7 @@ namespace BELVEVEX.Instruments
 			// long as stimulusValues.
 			int stimulusArraySize = stimulusValues.Length;
 
-			int error = ElleVikNativeMethods.GetCalStandardS2PData(handle,(string)repeatedCapabilitiesID,stimulusArraySize,(double[])stimulusValues,(double[])realS11Values,(double[])imageS11Values,(double[])realS21Values,(double[])imageS21Values,(double[])realS12Values,(double[])imageS12Values,(double[])realS22Values,(double[])imageS22Values,out returnSize);
+			int error = ElleVikNativeMethods.GetCalStandardS2PData(handle,repeatedCapabilitiesID,stimulusArraySize,stimulusValues,realS11Values,imageS11Values,realS21Values,imageS21Values,realS12Values,imageS12Values,realS22Values,imageS22Values,out returnSize);
 			return error;
 		}
 		
@@ -749,13 +749,13 @@ namespace BELVEVEX.Instruments
 		
 		public int CalKitSaveToFile (int kitIndex, string fileName)
 		{
-			int error = ElleVikNativeMethods.CalKitSaveToFile(handle,kitIndex,(string)fileName);
+			int error = ElleVikNativeMethods.CalKitSaveToFile(handle,kitIndex,fileName);
 			return error;
 		}
 
 		public int CalKitLoadFromFile (int kitIndex, string fileName)
 		{
-			int error = ElleVikNativeMethods.CalKitLoadFromFile(handle,kitIndex,(string)fileName);
+			int error = ElleVikNativeMethods.CalKitLoadFromFile(handle,kitIndex,fileName);
 			return error;
 		}
 
@@ -766,26 +766,26 @@ namespace BELVEVEX.Instruments
 
 		public int ExportLossTable (string repeatedCapabilitiesID, string fileName)
 		{
-			int error = ElleVikNativeMethods.ExportLossTable(handle,(string)repeatedCapabilitiesID,(string)fileName);
+			int error = ElleVikNativeMethods.ExportLossTable(handle,repeatedCapabilitiesID,fileName);
 			return error;
 		}
 
 		public int ImportLossTable (string repeatedCapabilitiesID, string fileName)
 		{
-			int error = ElleVikNativeMethods.ImportLossTable(handle,(string)repeatedCapabilitiesID,(string)fileName);
+			int error = ElleVikNativeMethods.ImportLossTable(handle,repeatedCapabilitiesID,fileName);
 			return error;
 		}
 
 		public int TakePowerCalSweep (string repeatedCapabilitiesID)
 		{
-			int error = ElleVikNativeMethods.TakePowerCalSweep(handle,(string)repeatedCapabilitiesID);
+			int error = ElleVikNativeMethods.TakePowerCalSweep(handle,repeatedCapabilitiesID);
 			return error;
 		}
 
 		public int PowerSensorZeroing (string repeatedCapabilitiesID)
 		{
 
-			int error = ElleVikNativeMethods.PowerSensorZeroing(handle,(string)repeatedCapabilitiesID);
+			int error = ElleVikNativeMethods.PowerSensorZeroing(handle,repeatedCapabilitiesID);
 			return error;
 		}
 
@@ -795,7 +795,7 @@ namespace BELVEVEX.Instruments
 			// filled.
 			int arraySize = powerValues.Length;
 
-			int error = ElleVikNativeMethods.GetPowerCalibrationTable(handle,(string)repeatedCapabilitiesID,arraySize,(double[])powerValues,out returnSize);
+			int error = ElleVikNativeMethods.GetPowerCalibrationTable(handle,repeatedCapabilitiesID,arraySize,powerValues,out returnSize);
 			return error;
 		}
 
@@ -804,7 +804,7 @@ namespace BELVEVEX.Instruments
 			// The table length sent is exactly powerValues' length. An empty array sends zero.
 			int arraySize = powerValues.Length;
 
-			int error = ElleVikNativeMethods.SetPowerCalibrationTable(handle,(string)repeatedCapabilitiesID,arraySize,(double[])powerValues);
+			int error = ElleVikNativeMethods.SetPowerCalibrationTable(handle,repeatedCapabilitiesID,arraySize,powerValues);
 			return error;
 		}
 
@@ -814,7 +814,7 @@ namespace BELVEVEX.Instruments
 			// least as long.
 			int arraySize = frequencyValues.Length;
 
-			int error = ElleVikNativeMethods.GetPowerLossCompensationTable(handle,(string)repeatedCapabilitiesID,arraySize,(double[])frequencyValues,(double[])lossValues,out returnSize);
+			int error = ElleVikNativeMethods.GetPowerLossCompensationTable(handle,repeatedCapabilitiesID,arraySize,frequencyValues,lossValues,out returnSize);
 			return error;
 		}
 
@@ -824,7 +824,7 @@ namespace BELVEVEX.Instruments
 			// entries.
 			int arraySize = frequencyValues.Length;
 
-			int error = ElleVikNativeMethods.SetPowerLossCompensationTable(handle,(string)repeatedCapabilitiesID,arraySize,(double[])frequencyValues,(double[])lossValues);
+			int error = ElleVikNativeMethods.SetPowerLossCompensationTable(handle,repeatedCapabilitiesID,arraySize,frequencyValues,lossValues);
 			return error;
 		}
 
@@ -835,13 +835,13 @@ namespace BELVEVEX.Instruments
 
 		public int MeasurePortExtensionShort (string repeatedCapabilitiesID)
 		{
-			int error = ElleVikNativeMethods.MeasurePortExtensionShort(handle,(string)repeatedCapabilitiesID);
+			int error = ElleVikNativeMethods.MeasurePortExtensionShort(handle,repeatedCapabilitiesID);
 			return error;
 		}
 
 		public int MeasurePortExtensionOpen (string repeatedCapabilitiesID)
 		{
-			int error = ElleVikNativeMethods.MeasurePortExtensionOpen(handle,(string)repeatedCapabilitiesID);
+			int error = ElleVikNativeMethods.MeasurePortExtensionOpen(handle,repeatedCapabilitiesID);
 			return error;
 		}
 
@@ -859,20 +859,20 @@ namespace BELVEVEX.Instruments
 
 		public int ExecuteAutoCalCalibration (string repeatedCapabilitiesID, int autoCalType, int receiverPort, int sourcePort)
 		{
-			int error = ElleVikNativeMethods.ExecuteAutoCalCalibration(handle,(string)repeatedCapabilitiesID,autoCalType,receiverPort,sourcePort);
+			int error = ElleVikNativeMethods.ExecuteAutoCalCalibration(handle,repeatedCapabilitiesID,autoCalType,receiverPort,sourcePort);
 			return error;
 		}
         
 		public int ExecuteAutoCalNPortCalibration (string repeatedCapabilitiesID, int autoCalType, int[] portList)
 		{
 			// No length is sent with portList, so its size is not checked here.
-			int error = ElleVikNativeMethods.ExecuteAutoCalNPortCalibration(handle,(string)repeatedCapabilitiesID,autoCalType,(int[])portList);
+			int error = ElleVikNativeMethods.ExecuteAutoCalNPortCalibration(handle,repeatedCapabilitiesID,autoCalType,portList);
 			return error;
 		}
 
 		public int ExecuteAutoCalConfidenceCheck (string repeatedCapabilitiesID)
 		{
-			int error = ElleVikNativeMethods.ExecuteAutoCalConfidenceCheck(handle,(string)repeatedCapabilitiesID);
+			int error = ElleVikNativeMethods.ExecuteAutoCalConfidenceCheck(handle,repeatedCapabilitiesID);
 			return error;
 		}
 
@@ -883,61 +883,61 @@ namespace BELVEVEX.Instruments
 		
 		public int GetMarkerValue (string repeatedCapabilitiesID, out double realPart, out double imagePart)
 		{
-			int error = ElleVikNativeMethods.GetMarkerValue(handle,(string)repeatedCapabilitiesID,out realPart,out imagePart);
+			int error = ElleVikNativeMethods.GetMarkerValue(handle,repeatedCapabilitiesID,out realPart,out imagePart);
 			return error;
 		}
 		
 		public int MarkerFunctionExecute (string repeatedCapabilitiesID)
 		{
-			int error = ElleVikNativeMethods.MarkerFunctionExecute(handle,(string)repeatedCapabilitiesID);
+			int error = ElleVikNativeMethods.MarkerFunctionExecute(handle,repeatedCapabilitiesID);
 			return error;
 		}
 
 		public int QueryMarkerMathStatistics (string repeatedCapabilitiesID, out double mean, out double sdev, out double peakPeak)
 		{
-			int error = ElleVikNativeMethods.QueryMarkerMathStatistics(handle,(string)repeatedCapabilitiesID,out mean,out sdev,out peakPeak);
+			int error = ElleVikNativeMethods.QueryMarkerMathStatistics(handle,repeatedCapabilitiesID,out mean,out sdev,out peakPeak);
 			return error;
 		}
         
 		public int QueryMarkerMathBandwidth (string repeatedCapabilitiesID, out double bandwidth, out double centerFreq, out double qvalue, out double loss)
 		{
-			int error = ElleVikNativeMethods.QueryMarkerMathBandwidth(handle,(string)repeatedCapabilitiesID,out bandwidth,out centerFreq,out qvalue,out loss);
+			int error = ElleVikNativeMethods.QueryMarkerMathBandwidth(handle,repeatedCapabilitiesID,out bandwidth,out centerFreq,out qvalue,out loss);
 			return error;
 		}
         
 		public int QueryMarkerMathFlatness (string repeatedCapabilitiesID, out double span, out double gain, out double slope, out double flatness)
 		{
-			int error = ElleVikNativeMethods.QueryMarkerMathFlatness(handle,(string)repeatedCapabilitiesID,out span,out gain,out slope,out flatness);
+			int error = ElleVikNativeMethods.QueryMarkerMathFlatness(handle,repeatedCapabilitiesID,out span,out gain,out slope,out flatness);
 			return error;
 		}
 
 		public int MarkerFunctionsMarkerStart (string repeatedCapabilitiesID)
 		{
-			int error = ElleVikNativeMethods.MarkerFunctionsMarkerStart(handle,(string)repeatedCapabilitiesID);
+			int error = ElleVikNativeMethods.MarkerFunctionsMarkerStart(handle,repeatedCapabilitiesID);
 			return error;
 		}
 
 		public int MarkerFunctionsMarkerStop (string repeatedCapabilitiesID)
 		{
-			int error = ElleVikNativeMethods.MarkerFunctionsMarkerStop(handle,(string)repeatedCapabilitiesID);
+			int error = ElleVikNativeMethods.MarkerFunctionsMarkerStop(handle,repeatedCapabilitiesID);
 			return error;
 		}
 
 		public int MarkerFunctionsMarkerCenter (string repeatedCapabilitiesID)
 		{
-			int error = ElleVikNativeMethods.MarkerFunctionsMarkerCenter(handle,(string)repeatedCapabilitiesID);
+			int error = ElleVikNativeMethods.MarkerFunctionsMarkerCenter(handle,repeatedCapabilitiesID);
 			return error;
 		}
 
 		public int MarkerFunctionsMarkerRefValue (string repeatedCapabilitiesID)
 		{
-			int error = ElleVikNativeMethods.MarkerFunctionsMarkerRefValue(handle,(string)repeatedCapabilitiesID);
+			int error = ElleVikNativeMethods.MarkerFunctionsMarkerRefValue(handle,repeatedCapabilitiesID);
 			return error;
 		}
         
 		public int MarkerFunctionsMarkerDelay (string repeatedCapabilitiesID)
 		{
-			int error = ElleVikNativeMethods.MarkerFunctionsMarkerDelay(handle,(string)repeatedCapabilitiesID);
+			int error = ElleVikNativeMethods.MarkerFunctionsMarkerDelay(handle,repeatedCapabilitiesID);
 			return error;
 		}
 		
@@ -947,7 +947,7 @@ namespace BELVEVEX.Instruments
 			// at least as long. markerONCount is reported separately from that capacity.
 			int arraySize = stimulusValues.Length;
 
-			int error = ElleVikNativeMethods.QueryMarkerTableData(handle,(string)repeatedCapabilitiesID,out markerONCount,arraySize,(double[])stimulusValues,(double[])realValues,(double[])imageValues);
+			int error = ElleVikNativeMethods.QueryMarkerTableData(handle,repeatedCapabilitiesID,out markerONCount,arraySize,stimulusValues,realValues,imageValues);
 			return error;
 		}
 
@@ -959,34 +959,34 @@ namespace BELVEVEX.Instruments
 		public int ConfigureTimeDomainStartStop (string repeatedCapabilitiesID, double startPoint, double stopPoint)
 		{
 
-			int error = ElleVikNativeMethods.ConfigureTimeDomainStartStop(handle,(string)repeatedCapabilitiesID,startPoint,stopPoint);
+			int error = ElleVikNativeMethods.ConfigureTimeDomainStartStop(handle,repeatedCapabilitiesID,startPoint,stopPoint);
 			return error;
 		}
 
 		public int ConfigureTimeDomainCenterSpan (string repeatedCapabilitiesID, double centerPoint, double span)
 		{
-			int error = ElleVikNativeMethods.ConfigureTimeDomainCenterSpan(handle,(string)repeatedCapabilitiesID,centerPoint,span);
+			int error = ElleVikNativeMethods.ConfigureTimeDomainCenterSpan(handle,repeatedCapabilitiesID,centerPoint,span);
 			return error;
 		}
 
 		public int TimeDomainSetFrequencyLowPass (string repeatedCapabilitiesID)
 		{
 
-			int error = ElleVikNativeMethods.TimeDomainSetFrequencyLowPass(handle,(string)repeatedCapabilitiesID);
+			int error = ElleVikNativeMethods.TimeDomainSetFrequencyLowPass(handle,repeatedCapabilitiesID);
 			return error;
 		}
 
 		public int ConfigureGatingStartStop (string repeatedCapabilitiesID, double gatingStart, double gatingStop, int type)
 		{
 
-			int error = ElleVikNativeMethods.ConfigureGatingStartStop(handle,(string)repeatedCapabilitiesID,gatingStart,gatingStop,type);
+			int error = ElleVikNativeMethods.ConfigureGatingStartStop(handle,repeatedCapabilitiesID,gatingStart,gatingStop,type);
 			return error;
 		}
 
 		public int ConfigureGatingCenterSpan (string repeatedCapabilitiesID, double gatingCenter, double gatingSpan, int type)
 		{
 
-			int error = ElleVikNativeMethods.ConfigureGatingCenterSpan(handle,(string)repeatedCapabilitiesID,gatingCenter,gatingSpan,type);
+			int error = ElleVikNativeMethods.ConfigureGatingCenterSpan(handle,repeatedCapabilitiesID,gatingCenter,gatingSpan,type);
 			return error;
 		}
         
@@ -1001,7 +1001,7 @@ namespace BELVEVEX.Instruments
 			// hold at least that many entries.
 			int arraySize = limitLineType.Length;
 
-			int error = ElleVikNativeMethods.SetLimitTestData(handle,(string)repeatedCapabilitiesID,arraySize,(int[])limitLineType,(double[])beginLimitArgument,(double[])endLimitArgument,(double[])beginLimitValues,(double[])endLimitValues);
+			int error = ElleVikNativeMethods.SetLimitTestData(handle,repeatedCapabilitiesID,arraySize,limitLineType,beginLimitArgument,endLimitArgument,beginLimitValues,endLimitValues);
 			return error;
 		}
 
@@ -1011,26 +1011,26 @@ namespace BELVEVEX.Instruments
 			// back separately.
 			int arraySize = limitLineType.Length;
 
-			int error = ElleVikNativeMethods.GetLimitTestData(handle,(string)repeatedCapabilitiesID,out segmentCount,arraySize,(int[])limitLineType,(double[])beginLimitArgument,(double[])endLimitArgument,(double[])beginLimitValues,(double[])endLimitValues);
+			int error = ElleVikNativeMethods.GetLimitTestData(handle,repeatedCapabilitiesID,out segmentCount,arraySize,limitLineType,beginLimitArgument,endLimitArgument,beginLimitValues,endLimitValues);
 			return error;
 		}
 
 		public int SaveLimitTable (string repeatedCapabilitiesID, string fileName)
 		{
-			int error = ElleVikNativeMethods.SaveLimitTable(handle,(string)repeatedCapabilitiesID,(string)fileName);
+			int error = ElleVikNativeMethods.SaveLimitTable(handle,repeatedCapabilitiesID,fileName);
 			return error;
 		}
 
 		public int RestoreLimitTable (string repeatedCapabilitiesID, string fileName)
 		{
-			int error = ElleVikNativeMethods.RestoreLimitTable(handle,(string)repeatedCapabilitiesID,(string)fileName);
+			int error = ElleVikNativeMethods.RestoreLimitTable(handle,repeatedCapabilitiesID,fileName);
 			return error;
 		}
 
 		public int MarkerSetLimitLineResponseOffset (string repeatedCapabilitiesID)
 		{
 
-			int error = ElleVikNativeMethods.MarkerSetLimitLineResponseOffset(handle,(string)repeatedCapabilitiesID);
+			int error = ElleVikNativeMethods.MarkerSetLimitLineResponseOffset(handle,repeatedCapabilitiesID);
 			return error;
 		}
 
@@ -1038,9 +1038,9 @@ namespace BELVEVEX.Instruments
 		{
 			UInt16 resultNative;
 
-			int error = ElleVikNativeMethods.GetLimitTestStatus(handle,(string)repeatedCapabilitiesID,out resultNative);
+			int error = ElleVikNativeMethods.GetLimitTestStatus(handle,repeatedCapabilitiesID,out resultNative);
 			// Any nonzero native value becomes true.
-			result = (bool)Convert.ToBoolean(resultNative);
+			result = Convert.ToBoolean(resultNative);
 			return error;
 		}
 
@@ -1048,7 +1048,7 @@ namespace BELVEVEX.Instruments
 		{
 			int arraySize = dataValues.Length;
 
-			int error = ElleVikNativeMethods.GetLimitTestReport(handle,(string)repeatedCapabilitiesID,out points,arraySize,(double[])dataValues);
+			int error = ElleVikNativeMethods.GetLimitTestReport(handle,repeatedCapabilitiesID,out points,arraySize,dataValues);
 			return error;
 		}
 
@@ -1060,7 +1060,7 @@ namespace BELVEVEX.Instruments
 			int upperLimitArraySize = upperLimitValues.Length;
 			int lowerLimitArraySize = lowerLimitValues.Length;
 
-			int error = ElleVikNativeMethods.GetLimitTestReportAll(handle,(string)repeatedCapabilitiesID,stimulusArraySize,(double[])stimulusValues,resultArraySize,(int[])resultValues,upperLimitArraySize,(double[])upperLimitValues,lowerLimitArraySize,(double[])lowerLimitValues);
+			int error = ElleVikNativeMethods.GetLimitTestReportAll(handle,repeatedCapabilitiesID,stimulusArraySize,stimulusValues,resultArraySize,resultValues,upperLimitArraySize,upperLimitValues,lowerLimitArraySize,lowerLimitValues);
 			return error;
 		}
 
@@ -1075,7 +1075,7 @@ namespace BELVEVEX.Instruments
 			// must be at least as long.
 			int arraySize = rippleLimitType.Length;
 
-			int error = ElleVikNativeMethods.SetRippleLimitData(handle,(string)repeatedCapabilitiesID,arraySize,(int[])rippleLimitType,(double[])beginLimitArgument,(double[])endLimitArgument,(double[])limitValues);
+			int error = ElleVikNativeMethods.SetRippleLimitData(handle,repeatedCapabilitiesID,arraySize,rippleLimitType,beginLimitArgument,endLimitArgument,limitValues);
 			return error;
 		}
 
@@ -1084,26 +1084,26 @@ namespace BELVEVEX.Instruments
 			// Capacity comes from rippleLimitType, and segmentCount is reported back separately.
 			int arraySize = rippleLimitType.Length;
 
-			int error = ElleVikNativeMethods.GetRippleLimitData(handle,(string)repeatedCapabilitiesID,out segmentCount,arraySize,(int[])rippleLimitType,(double[])beginLimitArgument,(double[])endLimitArgument,(double[])limitValues);
+			int error = ElleVikNativeMethods.GetRippleLimitData(handle,repeatedCapabilitiesID,out segmentCount,arraySize,rippleLimitType,beginLimitArgument,endLimitArgument,limitValues);
 			return error;
 		}
 
 		public int ClearRippleLimitTable (string repeatedCapabilitiesID)
 		{
 
-			int error = ElleVikNativeMethods.ClearRippleLimitTable(handle,(string)repeatedCapabilitiesID);
+			int error = ElleVikNativeMethods.ClearRippleLimitTable(handle,repeatedCapabilitiesID);
 			return error;
 		}
 
 		public int SaveRippleLimitTable (string repeatedCapabilitiesID, string fileName)
 		{
-			int error = ElleVikNativeMethods.SaveRippleLimitTable(handle,(string)repeatedCapabilitiesID,(string)fileName);
+			int error = ElleVikNativeMethods.SaveRippleLimitTable(handle,repeatedCapabilitiesID,fileName);
 			return error;
 		}
 
 		public int RestoreRippleLimitTable (string repeatedCapabilitiesID, string fileName)
 		{
-			int error = ElleVikNativeMethods.RestoreRippleLimitTable(handle,(string)repeatedCapabilitiesID,(string)fileName);
+			int error = ElleVikNativeMethods.RestoreRippleLimitTable(handle,repeatedCapabilitiesID,fileName);
 			return error;
 		}
 
@@ -1111,9 +1111,9 @@ namespace BELVEVEX.Instruments
 		{
 			UInt16 resultNative;
 
-			int error = ElleVikNativeMethods.GetRippleLimitTestStatus(handle,(string)repeatedCapabilitiesID,out resultNative);
+			int error = ElleVikNativeMethods.GetRippleLimitTestStatus(handle,repeatedCapabilitiesID,out resultNative);
 			// Any nonzero native value becomes true.
-			result = (bool)Convert.ToBoolean(resultNative);
+			result = Convert.ToBoolean(resultNative);
 			return error;
 		}
 
@@ -1123,7 +1123,7 @@ namespace BELVEVEX.Instruments
 			// at least as long.
 			int arraySize = bandNumbers.Length;
 
-			int error = ElleVikNativeMethods.GetRippleLimitTestReport(handle,(string)repeatedCapabilitiesID,out bandsCount,arraySize,(int[])bandNumbers,(double[])bandRippleValues,(int[])bandResults);
+			int error = ElleVikNativeMethods.GetRippleLimitTestReport(handle,repeatedCapabilitiesID,out bandsCount,arraySize,bandNumbers,bandRippleValues,bandResults);
 			return error;
 		}
 
@@ -1134,39 +1134,39 @@ namespace BELVEVEX.Instruments
 
 		public int SaveStateToFile (string fileName)
 		{
-			int error = ElleVikNativeMethods.SaveStateToFile(handle,(string)fileName);
+			int error = ElleVikNativeMethods.SaveStateToFile(handle,fileName);
 			return error;
 		}
 
 		public int RecallFromFile (string fileName)
 		{
-			int error = ElleVikNativeMethods.RecallFromFile(handle,(string)fileName);
+			int error = ElleVikNativeMethods.RecallFromFile(handle,fileName);
 			return error;
 		}
 
 		public int SaveChannelToRegister (string repeatedCapabilitiesID, int stateRegister)
 		{
-			int error = ElleVikNativeMethods.SaveChannelToRegister(handle,(string)repeatedCapabilitiesID,(int)stateRegister);
+			int error = ElleVikNativeMethods.SaveChannelToRegister(handle,repeatedCapabilitiesID,stateRegister);
 			return error;
 		}
 
 		public int ClearRegisterStates (string repeatedCapabilitiesID)
 		{
 
-			int error = ElleVikNativeMethods.ClearRegisterStates(handle,(string)repeatedCapabilitiesID);
+			int error = ElleVikNativeMethods.ClearRegisterStates(handle,repeatedCapabilitiesID);
 			return error;
 		}
 		
 		public int RecallChannelFromRegister (string repeatedCapabilitiesID, int stateRegister)
 		{
 
-			int error = ElleVikNativeMethods.RecallChannelFromRegister(handle,(string)repeatedCapabilitiesID,(int)stateRegister);
+			int error = ElleVikNativeMethods.RecallChannelFromRegister(handle,repeatedCapabilitiesID,stateRegister);
 			return error;
 		}
 
 		public int SaveTraceData (string repeatedCapabilitiesID, string fileName)
 		{
-			int error = ElleVikNativeMethods.SaveTraceData(handle,(string)repeatedCapabilitiesID,(string)fileName);
+			int error = ElleVikNativeMethods.SaveTraceData(handle,repeatedCapabilitiesID,fileName);
 			return error;
 		}
 
@@ -1174,7 +1174,7 @@ namespace BELVEVEX.Instruments
 		{
 
 			// No length is sent with ports, so its size is not checked here.
-			int error = ElleVikNativeMethods.SetTouchstoneFileType(handle,(string)repeatedCapabilitiesID,(int)touchstoneType,(int[])ports);
+			int error = ElleVikNativeMethods.SetTouchstoneFileType(handle,repeatedCapabilitiesID,touchstoneType,ports);
 			return error;
 		}
         
@@ -1183,19 +1183,19 @@ namespace BELVEVEX.Instruments
 
 			// bufferSize is passed as given, not taken from ports.Length, so it must not exceed
 			// the length of ports. For example, a 4-element array allows bufferSize of at most 4.
-			int error = ElleVikNativeMethods.GetTouchstoneFileType(handle,(string)repeatedCapabilitiesID,out touchstoneType,bufferSize,(int[])ports);
+			int error = ElleVikNativeMethods.GetTouchstoneFileType(handle,repeatedCapabilitiesID,out touchstoneType,bufferSize,ports);
 			return error;
 		}
 
 		public int SaveTouchstoneFile (string repeatedCapabilitiesID, string fileName)
 		{
-			int error = ElleVikNativeMethods.SaveTouchstoneFile(handle,(string)repeatedCapabilitiesID,(string)fileName);
+			int error = ElleVikNativeMethods.SaveTouchstoneFile(handle,repeatedCapabilitiesID,fileName);
 			return error;
 		}
 
 		public int LoadTouchstoneFile (string repeatedCapabilitiesID, int destination, string fileName)
 		{
-			int error = ElleVikNativeMethods.LoadTouchstoneFile(handle,(string)repeatedCapabilitiesID,(int)destination,(string)fileName);
+			int error = ElleVikNativeMethods.LoadTouchstoneFile(handle,repeatedCapabilitiesID,destination,fileName);
 			return error;
 		}
 
@@ -1227,7 +1227,7 @@ namespace BELVEVEX.Instruments
 
 		public int SaveImage (string fileName)
 		{
-			int error = ElleVikNativeMethods.SaveImage(handle,(string)fileName);
+			int error = ElleVikNativeMethods.SaveImage(handle,fileName);
 			return error;
 		}
 
@@ -1279,7 +1279,7 @@ namespace BELVEVEX.Instruments
 			// The builder's capacity is passed as the buffer length, so changing the 256 here
 			// changes the longest name the call may write.
 			int error = ElleVikNativeMethods.GetAttributeName(attributeID,valueBuilder.Capacity,valueBuilder);
-			value = (string)valueBuilder.ToString();
+			value = valueBuilder.ToString();
 			return error;
 		}
 		
@@ -1291,7 +1291,7 @@ namespace BELVEVEX.Instruments
 			// message.
 			int error = ElleVikNativeMethods.error_query(handle, out errorCode, errorMessageBuilder);
 			
-			errorMessage = (string) errorMessageBuilder.ToString();
+			errorMessage = errorMessageBuilder.ToString();
 			return error;
 		}
 		
@@ -1301,9 +1301,9 @@ namespace BELVEVEX.Instruments
 
 			// No buffer size is passed, so the 256-character builder is the only room for the
 			// message.
-			int error = ElleVikNativeMethods.error_message(handle, (int)errorCode, errorMessageBuilder);
+			int error = ElleVikNativeMethods.error_message(handle, errorCode, errorMessageBuilder);
 			
-			errorMessage = (string) errorMessageBuilder.ToString();
+			errorMessage = errorMessageBuilder.ToString();
 			return error;
 		}
 
@@ -1314,7 +1314,7 @@ namespace BELVEVEX.Instruments
 			// The capacity is passed with the buffer here, unlike error_query and error_message,
 			// which take none.
 			int error = ElleVikNativeMethods.GetError(handle,out errorCode,descriptionBuilder.Capacity,descriptionBuilder);
-			description = (string)descriptionBuilder.ToString();
+			description = descriptionBuilder.ToString();
 			return error;
 		}
         
