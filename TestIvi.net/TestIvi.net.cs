@@ -38,9 +38,9 @@ namespace TestIvi.net
 			int status = RunMeasurement(na);
 			if (status != 0) 
 			{
-				string sValue1;
-				na.ErrorMessage(status, out sValue1);
-				Console.Write("Error: " + sValue1);
+				string errorMessage;
+				na.ErrorMessage(status, out errorMessage);
+				Console.Write("Error: " + errorMessage);
 			} 
 			na.Close();
 
@@ -55,19 +55,19 @@ namespace TestIvi.net
 		private static int RunMeasurement(BELVEVEX.Instruments.NetworkAnalyzer na)
 		{
 			int status;
-			string sValue1 = "";
+			string stringValue = "";
 			double[] frequencyData;
 			double[] realDataFormatted, imaginaryDataFormatted;
 
 			// Each call returns a driver status; the first nonzero one ends the run and is passed
 			// back to Main for its error message.
-			if ((status = na.GetAttributeViString("", Attributes.LogicalName, ref sValue1)) != 0)
+			if ((status = na.GetAttributeViString("", Attributes.LogicalName, ref stringValue)) != 0)
 				return status;
-			Console.WriteLine("LogicalName: " + sValue1);
+			Console.WriteLine("LogicalName: " + stringValue);
 
-			if ((status = na.GetAttributeViString("", Attributes.DeviceSerialNumber, ref sValue1)) != 0)
+			if ((status = na.GetAttributeViString("", Attributes.DeviceSerialNumber, ref stringValue)) != 0)
 				return status;
-			Console.WriteLine("Serial: " + sValue1);
+			Console.WriteLine("Serial: " + stringValue);
 
 			if ((status = na.GetAttributeViInt32("", Attributes.NumberOfPorts, out int intValue)) != 0)
 				return status;
