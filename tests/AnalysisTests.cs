@@ -21,7 +21,7 @@ namespace BELVEVEX.Instruments.Tests
 		}
 
 		[Fact]
-		public void J14_MarkerSearchesAndMath()
+		public void MarkerSearchesAndMath()
 		{
 			using var na = Analyzer.OpenS21(Trace, 201);
 			Assert.Contains("Marker is not placed", na.Fails(na.GetMarkerValue(Marker1, out _, out _)));
@@ -89,7 +89,7 @@ namespace BELVEVEX.Instruments.Tests
 		}
 
 		[Fact]
-		public void J15_TimeDomainAndGating()
+		public void TimeDomainAndGating()
 		{
 			using var na = Analyzer.OpenS21(Trace, 200);
 			na.Ok(na.ConfigureTimeDomainStartStop(Trace, -1e-9, 4e-9));
@@ -115,7 +115,7 @@ namespace BELVEVEX.Instruments.Tests
 		}
 
 		[Fact]
-		public void J16_LimitLinesReportTheFailingPoints()
+		public void LimitLinesReportTheFailingPoints()
 		{
 			using var na = Analyzer.OpenS21(Trace, 5);	// -24.5, -16.4, -0.9, -14.2, -19.4 dB
 			na.Ok(na.SetLimitTestData(Trace, new[] { Constants.AnalysisLimitLineMax, Constants.AnalysisLimitLineMin }, new[] { 1e9, 1e9 },
@@ -160,7 +160,7 @@ namespace BELVEVEX.Instruments.Tests
 		}
 
 		[Fact]
-		public void J17_RippleLimitsPerBand()
+		public void RippleLimitsPerBand()
 		{
 			using var na = Analyzer.OpenS21(Trace, 5);
 			na.Ok(na.SetRippleLimitData(Trace, new[] { Constants.AnalysisRippleLimitOn, Constants.AnalysisRippleLimitOff, Constants.AnalysisRippleLimitOn },

@@ -10,7 +10,7 @@ namespace BELVEVEX.Instruments.Tests
 	public class CalibrationTests
 	{
 		[Fact]
-		public void J9_TwoPortCalibrationNeedsEveryStandard()
+		public void TwoPortCalibrationNeedsEveryStandard()
 		{
 			using var na = Analyzer.Open();
 			Assert.Contains("No calibration applied", na.Fails(na.GetCalibrationInfo("Channel1", 1, 2, out _)));
@@ -43,7 +43,7 @@ namespace BELVEVEX.Instruments.Tests
 		}
 
 		[Fact]
-		public void J9_SimplifiedCalibrationCorrectsTheResponse()
+		public void SimplifiedCalibrationCorrectsTheResponse()
 		{
 			using var na = Analyzer.Open();
 			na.Ok(na.ConfigureSweep("Channel1", 5, Constants.SweepTypeLinFrequency));
@@ -69,7 +69,7 @@ namespace BELVEVEX.Instruments.Tests
 		}
 
 		[Fact]
-		public void J9_StandardsShiftAndKeepTheirData()
+		public void StandardsShiftAndKeepTheirData()
 		{
 			using var na = Analyzer.Open();
 			string label = "";
@@ -96,7 +96,7 @@ namespace BELVEVEX.Instruments.Tests
 		}
 
 		[Fact]
-		public void J10_CalKitOrdersTravelThroughAFile()
+		public void CalKitOrdersTravelThroughAFile()
 		{
 			using var na = Analyzer.Open();
 			na.Ok(na.GetCalKitOrderOpen(1, out int open));
@@ -136,7 +136,7 @@ namespace BELVEVEX.Instruments.Tests
 		}
 
 		[Fact]
-		public void J11_PowerCalibrationReadsThePowerLessTheLoss()
+		public void PowerCalibrationReadsThePowerLessTheLoss()
 		{
 			using var na = Analyzer.Open();
 			na.Ok(na.ConfigureSweep("Channel1", 5, Constants.SweepTypeLinFrequency));
@@ -175,7 +175,7 @@ namespace BELVEVEX.Instruments.Tests
 		}
 
 		[Fact]
-		public void J12_PortExtensionIsTheOneWayDelayOfTheReflection()
+		public void PortExtensionIsTheOneWayDelayOfTheReflection()
 		{
 			using var na = Analyzer.Open();
 			na.Ok(na.ConfigureSweep("Channel1", 21, Constants.SweepTypeLinFrequency));
@@ -206,7 +206,7 @@ namespace BELVEVEX.Instruments.Tests
 		}
 
 		[Fact]
-		public void J13_AutoCalAppliesTheMatchingCalibration()
+		public void AutoCalAppliesTheMatchingCalibration()
 		{
 			using var na = Analyzer.Open();
 			Assert.Contains("Correction is off", na.Fails(na.ExecuteAutoCalConfidenceCheck("Channel1")));

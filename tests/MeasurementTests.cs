@@ -20,7 +20,7 @@ namespace BELVEVEX.Instruments.Tests
 		}
 
 		[Fact]
-		public void J7_MeasurementParameterAndScale()
+		public void MeasurementParameterAndScale()
 		{
 			using var na = Analyzer.OpenS21(Trace, 201);
 			na.Ok(na.MeasurementGetParameter(Trace, out int type, out int receiver, out int source));
@@ -43,7 +43,7 @@ namespace BELVEVEX.Instruments.Tests
 		}
 
 		[Fact]
-		public void J8_FormatsFollowTheComplexData()
+		public void FormatsFollowTheComplexData()
 		{
 			using var na = Analyzer.OpenS21(Trace, 5);
 			var x = new double[5];
@@ -78,7 +78,7 @@ namespace BELVEVEX.Instruments.Tests
 		}
 
 		[Fact]
-		public void J8_MemoryFunctionsAndHold()
+		public void MemoryFunctionsAndHold()
 		{
 			using var na = Analyzer.OpenS21(Trace, 201);
 			var re = new double[201];

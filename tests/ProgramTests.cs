@@ -10,7 +10,7 @@ namespace BELVEVEX.Instruments.Tests
 	public class ProgramTests
 	{
 		[Fact]
-		public void J0_RunMeasurementPrintsTheSweepOfS11()
+		public void RunMeasurementPrintsTheSweepOfS11()
 		{
 			// The analyzer that Main opens, handed to the program's own RunMeasurement.
 			var na = new NetworkAnalyzer("PXI1Slot2", false, true, "Visible=true, Simulate=true");

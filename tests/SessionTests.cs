@@ -8,7 +8,7 @@ namespace BELVEVEX.Instruments.Tests
 	public class SessionTests
 	{
 		[Fact]
-		public void J1_BothConstructorsOpenTheResourceAndClose()
+		public void BothConstructorsOpenTheResourceAndClose()
 		{
 			var na = new NetworkAnalyzer("PXI3Slot7", true, false);
 			string name = "";
@@ -26,7 +26,7 @@ namespace BELVEVEX.Instruments.Tests
 		}
 
 		[Fact]
-		public void J1_InitFailuresThrowIOExceptionWithTheDriverText()
+		public void InitFailuresThrowIOExceptionWithTheDriverText()
 		{
 			var empty = Assert.Throws<Ivi.Driver.IOException>(() => new NetworkAnalyzer("", false, true));
 			Assert.Contains("resource name is empty", empty.Message);
@@ -35,7 +35,7 @@ namespace BELVEVEX.Instruments.Tests
 		}
 
 		[Fact]
-		public void J1_ACallOnAClosedSessionAnswersInvalidSession()
+		public void ACallOnAClosedSessionAnswersInvalidSession()
 		{
 			var na = Analyzer.Open();
 			var field = typeof(NetworkAnalyzer).GetField("handle", BindingFlags.NonPublic | BindingFlags.Instance);
@@ -46,7 +46,7 @@ namespace BELVEVEX.Instruments.Tests
 		}
 
 		[Fact]
-		public void J2_StandardDriverFunctions()
+		public void StandardDriverFunctions()
 		{
 			using var na = Analyzer.Open();
 			na.Ok(na.SelfTest(out int result, out string message));
@@ -75,7 +75,7 @@ namespace BELVEVEX.Instruments.Tests
 		}
 
 		[Fact]
-		public void J3_EachAttributeTypeReadsBackWhatWasSet()
+		public void EachAttributeTypeReadsBackWhatWasSet()
 		{
 			using var na = Analyzer.Open();
 			na.Ok(na.SetAttributeViInt32("Channel3", Attributes.StimulusPoints, 401));
@@ -96,7 +96,7 @@ namespace BELVEVEX.Instruments.Tests
 		}
 
 		[Fact]
-		public void J3_CentreAndSpanStayConsistentWithStartAndStop()
+		public void CentreAndSpanStayConsistentWithStartAndStop()
 		{
 			using var na = Analyzer.Open();
 			na.Ok(na.SetAttributeViReal64("Channel1", Attributes.StimulusFrequencySpan, 1e9));
@@ -110,7 +110,7 @@ namespace BELVEVEX.Instruments.Tests
 		}
 
 		[Fact]
-		public void J3_AttributeRulesAnswerWhatWasWrong()
+		public void AttributeRulesAnswerWhatWasWrong()
 		{
 			using var na = Analyzer.Open();
 			Assert.Contains("type mismatch", na.Fails(na.SetAttributeViReal64("Channel1", Attributes.StimulusPoints, 11)));
@@ -128,7 +128,7 @@ namespace BELVEVEX.Instruments.Tests
 		}
 
 		[Fact]
-		public void J20_AttributeNamesAndTheErrorQueue()
+		public void AttributeNamesAndTheErrorQueue()
 		{
 			using var na = Analyzer.Open();
 			string name = "";

@@ -12,7 +12,7 @@ namespace BELVEVEX.Instruments.Tests
 		private const string Trace = "Channel1:Measurement1";
 
 		[Fact]
-		public void J18_StateFilesAndRegistersBringSettingsBack()
+		public void StateFilesAndRegistersBringSettingsBack()
 		{
 			using var na = Analyzer.Open();
 			string title = "";
@@ -40,7 +40,7 @@ namespace BELVEVEX.Instruments.Tests
 		}
 
 		[Fact]
-		public void J18_TraceDataAndTouchstoneFiles()
+		public void TraceDataAndTouchstoneFiles()
 		{
 			using var na = Analyzer.Open();
 			na.Ok(na.ConfigureSweep("Channel1", 3, Constants.SweepTypeLinFrequency));
@@ -81,7 +81,7 @@ namespace BELVEVEX.Instruments.Tests
 		}
 
 		[Fact]
-		public void J19_SystemFunctions()
+		public void SystemFunctions()
 		{
 			using var na = Analyzer.Open();
 			na.Ok(na.SetAttributeViInt32("Channel1", Attributes.StimulusPoints, 3));

@@ -16,7 +16,7 @@ namespace BELVEVEX.Instruments.Tests
 		}
 
 		[Fact]
-		public void J4_SweepSettingsShapeTheStimulus()
+		public void SweepSettingsShapeTheStimulus()
 		{
 			using var na = Analyzer.Open();
 			na.Ok(na.ConfigureSweep("Channel1", 4, Constants.SweepTypeLogFrequency));
@@ -43,7 +43,7 @@ namespace BELVEVEX.Instruments.Tests
 		}
 
 		[Fact]
-		public void J5_SegmentTableSetsTheSweepAndTravelsThroughAFile()
+		public void SegmentTableSetsTheSweepAndTravelsThroughAFile()
 		{
 			using var na = Analyzer.Open();
 			na.Ok(na.SetSegmentData("Channel2", new[] { 1e9, 3e9 }, new[] { 2e9, 4e9 }, new[] { 3, 2 }, true, new[] { 1e3, 1e4 },
@@ -80,7 +80,7 @@ namespace BELVEVEX.Instruments.Tests
 		}
 
 		[Fact]
-		public void J6_HeldChannelsKeepTheirDataUntilTriggered()
+		public void HeldChannelsKeepTheirDataUntilTriggered()
 		{
 			using var na = Analyzer.Open();
 			na.Ok(na.ConfigureSweep("Channel1", 3, Constants.SweepTypeLinFrequency));
